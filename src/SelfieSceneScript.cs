@@ -1,0 +1,130 @@
+using System.IO;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class SelfieSceneScript : FilterCameraSceneScript
+{
+    public AdvancedButton TakePhotoBtn;
+    public Button AlbumBtn;
+    public Button CloseFilter;
+    public RectTransform Kacha;
+
+    public override void Start()
+    {
+        Debug.Log("on start");
+        // Set before base.Start, which calls it once the layout has set m_CellSize.
+        OnInitDone = () =>
+        {
+            TakePhotoBtn.AddOnClickAction(() =>
+            {
+                Rect rect;
+                // Story mode captures only the camera area; otherwise the whole screen is
+                // captured.
+                if (Singleton<StoryManager>.Instance.CurrentMode == ViewMode.TakePhotoForStory)
+                {
+                    rect = webCamTextureScene.areaRect;
+                }
+                else
+                {
+                    rect = new Rect(0, 0, Screen.width , Screen.height);
+                }
+                Singleton<AudioManager>.Instance.PlaySound("Audios/SFX/button_camera", AudioManager.SoundType.SFX, false);
+                Kacha.gameObject.SetActive(true);
+
+                var grabFace = Camera.main.GetComponent<GrabFaceScript>();
+                // Added with += on every tap and never removed, so each tap adds another handler
+                // on the same GrabFaceScript.
+                grabFace.ScreenReadyEvent += () =>
+                {
+                    var bytes = grabFace.screenshot.EncodeToPNG();
+
+                    // The path comes from a fixed key, so every photo overwrites the previous one.
+                    var path = C.GetTextureName(C.TEX_KEY_PHOTO);
+
+                    Log.d("Save to:" + path);
+
+                    File.WriteAllBytes(path, bytes);
+
+                    Log.d("CurrentMode:" + Singleton<StoryManager>.Instance.CurrentMode);
+                    if (Singleton<StoryManager>.Instance.CurrentMode == ViewMode.TakePhotoForStory)
+                    {
+                        Singleton<StoryManager>.Instance.SetStoryPageFace(new FaceComicData()
+                        {
+                            faceTextureName = path,
+                            landmarkPoints = null,
+                        });
+                        // Kacha stays visible while the comic scene loads.
+                        Singleton<GameMgr>.Instance.LoadSceneAsync(C.COMIC_SCENE_NAME, C.SELFIE_SCENE_NAME, 0.0f);
+                    }
+                    else
+                    {
+                        Kacha.gameObject.SetActive(false);
+
+                        Singleton<GameMgr>.Instance.SetSceneData(C.PHOTO_EDIT_SCENE, new SceneData()
+                        {
+                            ContentType = ContentType.Texture,
+                            SceneTitle = "Edit",
+                            BackSceneName = Singleton<GameMgr>.Instance.PreviousSceneName,
+                            SceneContent = path
+                        });
+                        Singleton<GameMgr>.Instance.LoadScene(C.PHOTO_EDIT_SCENE);
+                    }
+                    
+                };
+
+                grabFace.TakeScreenshot(rect);
+                Log.d(rect + "  Screen " + Screen.width +"   " + Screen.height);
+            });
+
+            CloseFilter.RemoveAllAndAddOnClickAction(()=>{
+                Singleton<AudioManager>.Instance.PlaySound("Audios/SFX/anniu_katong5", AudioManager.SoundType.SFX, false);
+                Singleton<FilterManager>.Instance.CloseFilter();
+            });
+
+            // Hidden in story mode, but the listener is still added below.
+            if (Singleton<StoryManager>.Instance.CurrentMode == ViewMode.TakePhotoForStory)
+            {
+                AlbumBtn.gameObject.SetActive(false);
+            }
+            AlbumBtn.AddOnClickAction(() =>
+            {
+                Singleton<AudioManager>.Instance.PlaySound("Audios/SFX/anniu_katong5", AudioManager.SoundType.SFX, false);
+                Singleton<ImagePickerUtils>.Instance.PickOneImage();
+            });
+
+            if (PluginManager.Instance.IsAdRemovedByIAP)
+            {
+                // Placed 200 units lower when ads are removed.
+                TakePhotoBtn.rectTransform.anchoredPosition = new Vector2(0, -877);
+            }
+            else
+            {
+                TakePhotoBtn.rectTransform.anchoredPosition = new Vector2(0, -677);
+            }
+            // The photo button is 1.35 filter cells in size.
+            TakePhotoBtn.GetComponent<RectTransform>().sizeDelta = m_CellSize * 1.35f;
+        };
+        base.Start();
+        if (Singleton<StoryManager>.Instance.CurrentMode == ViewMode.TakePhotoForStory)
+        {
+            // Replaces the base back action: an empty face name goes back to the story page, then
+            // the comic scene loads.
+            BackBtn.RemoveAllAndAddOnClickAction(() =>
+            {
+                Singleton<AudioManager>.Instance.PlaySound("Audios/SFX/back", AudioManager.SoundType.SFX, false);
+                Singleton<StoryManager>.Instance.SetStoryPageFace(new FaceComicData()
+                {
+                    faceTextureName = string.Empty,
+                    landmarkPoints = null,
+                });
+                Singleton<GameMgr>.Instance.LoadSceneAsync(C.COMIC_SCENE_NAME, C.SELFIE_SCENE_NAME, 0.0f);
+            });
+            UGUIUtils.UnlockScreen();
+        }
+    }
+
+    protected override string GetSceneName()
+    {
+        return C.SELFIE_SCENE_NAME;
+    }
+}
