@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using System.Collections;
-using ImagePicker;
 using DG.Tweening;
 using TMPro;
 /// <summary>

@@ -49,7 +49,7 @@ public class DecalManager : Singleton<DecalManager>
 
 	private static Decal CreateDecalGameObject(DecalInfo decal, Texture2D tex)
 	{
-        Decal decalItem = DecalManager.Instance.DecalItemPrefab.Add<Decal>(DecalManager.Instance.DecalRoot);
+        Decal decalItem = decal.text_field != null ? DecalManager.Instance.DecalItemPrefab.Add<TextBubbleDecal>(DecalManager.Instance.DecalRoot) : DecalManager.Instance.DecalItemPrefab.Add<Decal>(DecalManager.Instance.DecalRoot);
         decalItem.decalInfo = decal;
         float width = 0, height = 0;
         // Width is always a fraction of the screen width; height keeps the aspect of the texture,

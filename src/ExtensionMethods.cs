@@ -101,4 +101,20 @@ public static class ExtensionMethods
         transform.position = v;
         return transform;
     }
+
+    /// <summary>
+    /// Instantiates the prefab under parent, keeping its local values, and returns its T. A copy
+    /// without a T gets one added.
+    /// </summary>
+    public static T Add<T>(this GameObject prefab, Transform parent) where T : Component
+    {
+        GameObject go = GameObject.Instantiate<GameObject>(prefab);
+        go.transform.SetParent(parent, false);
+        T component = go.GetComponent<T>();
+        if (component == null)
+        {
+            component = go.AddComponent<T>();
+        }
+        return component;
+    }
 }

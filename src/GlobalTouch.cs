@@ -3,15 +3,6 @@ using System;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 
-public enum TouchAction {
-	None,
-	SingleMove,
-	DoubleMove,
-
-	SingleRotateAndZoom,
-	DoubleRotateAndZoom,
-}
-
 public class GlobalTouch : Image, IPointerClickHandler, IPointerDownHandler, IDragHandler, IPointerUpHandler
 {
     /// <summary>

@@ -5,7 +5,7 @@ using System.Linq;
 public class LockItemScript : UGUIBehaviour
 {
 	public static int CurrentClickedItemId;
-	public static ItemType CurrentClickedItemType = ItemType.Normal;
+	public static ItemType CurrentClickedItemType = ItemType.eNull;
 	public static LockItemScript CurrentClickItem;
 
 	private Image m_LockIcon;

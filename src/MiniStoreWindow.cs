@@ -18,11 +18,11 @@ public class MiniStoreWindow : StoreWindow
 
     private static readonly Dictionary<string, int> m_IapPack2Index = new Dictionary<string, int>
                                                     {
-                                                        {C.IAPID_ALL, 0},
-                                                        {C.IAPID_FILTER, 1},
-                                                        {C.IAPID_COMIC, 2},
-                                                        {C.IAPID_DECORATION, 3},
-                                                        {C.IAPID_NOADS, 4},
+                                                        {C.IAP_ITEM_ALL_KEY, 0},
+                                                        {C.IAP_ITEM_FILTER_KEY, 1},
+                                                        {C.IAP_ITEM_COMIC_KEY, 2},
+                                                        {C.IAP_ITEM_DECORATION_KEY, 3},
+                                                        {C.IAP_ITEM_NOADS_KEY, 4},
                                                     };
 
     public override void Start()

@@ -27,6 +27,11 @@ public class PopWindow : PopupBaseScript
         switch (animType)
         {
             case WindowAnimationType.None:
+                OnClosed();
+                onPreClose?.Invoke();
+                GameObject.Destroy(this.gameObject);
+                onPostClose?.Invoke();
+                m_WhatDoenBeforeClose?.Invoke();
                 break;
             case WindowAnimationType.ScaleFromCenter:
                 m_FullScreenBg.DOFade(0, 0.5f); 

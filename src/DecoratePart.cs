@@ -1,0 +1,6 @@
+/// <summary>
+/// A face decoration of a filter, as listed in the filter data.
+/// </summary>
+public class DecoratePart
+{
+}
