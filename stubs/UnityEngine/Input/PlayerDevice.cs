@@ -9,7 +9,7 @@ namespace UnityEngine
 {
     public static partial class Player
     {
-        const int GestureFrames = 10;
+        const int GestureFrames = 36;
 
         // Presses and releases on the active object of that name (the last one drawn if several).
         public static bool Tap(string objectName)

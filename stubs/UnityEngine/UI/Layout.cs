@@ -1,4 +1,4 @@
-// Stand-in for uGUI's GridLayoutGroup and ScrollRect (UnityEngine.UI): the grid places its active children in cells each frame; the scroll view keeps its viewport and content.
+// Stand-in for uGUI's GridLayoutGroup and ScrollRect (UnityEngine.UI): the grid places its active children in cells each frame; the scroll view keeps its viewport and content, and a drag moves the content along its enabled axes.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -57,14 +57,28 @@ namespace UnityEngine.UI
         }
     }
 
-    public class ScrollRect : UIBehaviour
+    public class ScrollRect : UIBehaviour, IDragHandler
     {
         [SerializeField] RectTransform m_Content;
         [SerializeField] RectTransform m_Viewport;
+        [SerializeField] bool m_Horizontal = true;
         [SerializeField] bool m_Vertical = true;
 
         public RectTransform content { get { return m_Content; } set { m_Content = value; } }
         public RectTransform viewport { get { return m_Viewport; } set { m_Viewport = value; } }
+        public bool horizontal { get { return m_Horizontal; } set { m_Horizontal = value; } }
         public bool vertical { get { return m_Vertical; } set { m_Vertical = value; } }
+
+        // The drag is in screen pixels; the content moves by it in its parent's units.
+        public void OnDrag(PointerEventData eventData)
+        {
+            if (m_Content == null)
+                return;
+            Vector3 scale = m_Content.parent != null ? m_Content.parent.lossyScale : Vector3.one;
+            Vector2 pos = m_Content.anchoredPosition;
+            if (m_Horizontal) pos.x += eventData.delta.x / scale.x;
+            if (m_Vertical) pos.y += eventData.delta.y / scale.y;
+            m_Content.anchoredPosition = pos;
+        }
     }
 }
