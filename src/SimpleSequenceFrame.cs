@@ -78,9 +78,9 @@ public class SimpleSequenceFrame : MonoBehaviour {
             int horizontal;
             int vertical;
 
-            // With isvertical 1, a row holds numX frames: numX 4, frame 5 gives column 1, row 1.
-            // Otherwise the index is split by numY instead.
-            if (_sfInfo.isvertical == 1)
+            // Horizontal (isvertical 0): a row holds numX frames, so numX 4, frame 5 gives column 1,
+            // row 1. Vertical (isvertical 1) splits the index by numY instead, as RunSequence does.
+            if (_sfInfo.isvertical != 1)
             {
                 horizontal = i % _sfInfo.numX;
                 vertical = i / _sfInfo.numX;

@@ -223,8 +223,7 @@ public class StoryItemScript : UGUIBehaviour
         float y = (storyPage.FaceRect.height * hr);
 
         float posX = -width / 2 + (storyPage.FaceRect.x + storyPage.FaceRect.width / 2f) * wr;
-        // The y offset uses wr, not hr; this only matches when both scales are equal.
-        float posY = height / 2 - (storyPage.FaceRect.y + storyPage.FaceRect.height / 2f) * wr;
+        float posY = height / 2 - (storyPage.FaceRect.y + storyPage.FaceRect.height / 2f) * hr;
 
 
         float valueW = x;

@@ -100,9 +100,9 @@ public class TextureMappingHelper : MonoBehaviour
             float baseX = m_H_UNIT * 0.051f;
             float baseY = m_V_UNIT * 0.443f;
             Vector2 offset = FixedOnLandMark >= 0 ? pointsInWebCamTexture[FixedOnLandMark] : webCamTextureCenter;
-            // The y component is added here and negated when assigned below, because image rows
-            // grow downward and local y grows up. Keep the signs paired.
-            Vector3 toCenterOffset = new Vector3(-webCamTextureCenter.x - MeshObject.transform.parent.position.x, webCamTextureCenter.y + MeshObject.transform.parent.transform.position.y);
+            // The centre is subtracted on both axes; y is negated when assigned below, because image
+            // rows grow downward and local y grows up.
+            Vector3 toCenterOffset = new Vector3(-webCamTextureCenter.x - MeshObject.transform.parent.position.x, -webCamTextureCenter.y + MeshObject.transform.parent.transform.position.y);
             switch (RenderType)
             {
                 case RenderType.SINGLE:
