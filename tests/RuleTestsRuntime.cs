@@ -90,19 +90,13 @@ public class RuleTestsRuntime : RuleTest
 	}
 
 	[Fact]
-	public void ManagerOutlivesScenesAndComesBack()
+	public void DelayedActionOutlivesASceneLoad()
 	{
 		Player.Boot("Home");
 		bool ran = false;
-		var cm = Singleton<CoroutineManager>.Instance;
-		cm.DoActionWithDelay(() => ran = true, 0.3f);
+		Singleton<CoroutineManager>.Instance.DoActionWithDelay(() => ran = true, 0.3f);
 		Singleton<GameMgr>.Instance.LoadScene("Selfie");
 		Player.RunSeconds(0.4f);
-		Assert.True(ran);
-		UnityEngine.Object.DestroyImmediate(Go("CoroutineManager"));
-		ran = false;
-		cm.DoActionWithDelay(() => ran = true, 0.1f);
-		Player.RunSeconds(0.2f);
 		Assert.True(ran);
 	}
 

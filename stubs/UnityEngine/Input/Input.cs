@@ -43,11 +43,6 @@ namespace UnityEngine
         public static Touch[] touches { get { return (Touch[])s_Touches.Clone(); } }
         public static Vector3 mousePosition { get { return s_MousePosition; } }
 
-        public static Touch GetTouch(int index)
-        {
-            return s_Touches[index];
-        }
-
         public static bool GetMouseButton(int button)
         {
             return button == 0 && s_MouseHeld;
@@ -64,11 +59,6 @@ namespace UnityEngine
         }
 
         public static bool GetKeyDown(KeyCode key)
-        {
-            return s_Keys.Contains(key);
-        }
-
-        public static bool GetKey(KeyCode key)
         {
             return s_Keys.Contains(key);
         }

@@ -101,9 +101,8 @@ namespace UnityEngine
         [SerializeField] float m_Volume = 1f;
         bool m_Playing;
         bool m_Paused;
-        // Game time at which the clip would have started, given what was already played.
+        // Game time at which the clip started.
         float m_StartTime;
-        float m_PausedAt;
 
         public AudioClip clip { get { return m_Clip; } set { m_Clip = value; } }
         public bool loop { get { return m_Loop; } set { m_Loop = value; } }
@@ -136,20 +135,8 @@ namespace UnityEngine
 
         public void Pause()
         {
-            if (m_Playing && !m_Paused)
-            {
+            if (m_Playing)
                 m_Paused = true;
-                m_PausedAt = Time.time;
-            }
-        }
-
-        public void UnPause()
-        {
-            if (m_Paused)
-            {
-                m_Paused = false;
-                m_StartTime += Time.time - m_PausedAt;
-            }
         }
     }
 }
