@@ -34,8 +34,11 @@ public class GameKeyScript : MonoBehaviour {
         }
     }
 
+    private MoreGameButton m_HideOne;
+
     /// <summary>
-    /// Looked up on every access and may be null, hence the checks before each use.
+    /// Kept once found, so the hidden (inactive) button can be shown again; looked up again when null,
+    /// as after a scene load, and may still be null, hence the checks before each use.
     /// </summary>
-    public MoreGameButton hideOne { get { return FindObjectOfType<MoreGameButton>(); } }
+    public MoreGameButton hideOne { get { if (m_HideOne == null) m_HideOne = FindObjectOfType<MoreGameButton>(); return m_HideOne; } }
 }

@@ -414,6 +414,7 @@ public class JobTests : GameTest
 		Assert.Null(Go("MoreGameBtn"));
 		Run("tap CancelBtn", "wait 1");
 		Assert.Null(Go("OkCancelPanel"));
+		Assert.NotNull(Go("MoreGameBtn"));
 		Assert.False(Player.QuitRequested);
 		Run("key escape", "wait 1", "tap OkBtn", "wait 1");
 		Assert.True(Player.QuitRequested);
