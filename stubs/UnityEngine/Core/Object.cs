@@ -13,7 +13,11 @@ namespace UnityEngine
 
 		public string name
 		{
-			get { var c = this as Component; return c != null ? c.m_GameObject?.m_Name : m_Name; }
+			get
+			{
+				if (m_Destroyed) throw new NullReferenceException("The object of type " + GetType().Name + " has been destroyed but you are still trying to access it.");
+				var c = this as Component; return c != null ? c.m_GameObject?.m_Name : m_Name;
+			}
 			set { var c = this as Component; if (c != null) c.m_GameObject.m_Name = value; else m_Name = value; }
 		}
 
@@ -26,7 +30,7 @@ namespace UnityEngine
 		public static implicit operator bool(Object o) { return o != null; }
 		public override bool Equals(object other) { return base.Equals(other); }
 		public override int GetHashCode() { return base.GetHashCode(); }
-		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
+		public override string ToString() { return m_Destroyed ? "null" : name + " (" + GetType().FullName + ")"; }
 
 		public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null, false); }
 		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Clone(original, parent, false); }
