@@ -14,6 +14,7 @@ public class PopWindow : PopupBaseScript
 
     WindowAnimationType m_HowYouCome;
     Action m_WhatDoenBeforeClose;
+    bool m_IsClosing;
 
     public virtual void Start()
     {
@@ -24,6 +25,11 @@ public class PopWindow : PopupBaseScript
 
     public void Close(WindowAnimationType animType, Action onPreClose = null, Action onPostClose = null)
     {
+        if (m_IsClosing)
+        {
+            return;
+        }
+        m_IsClosing = true;
         switch (animType)
         {
             case WindowAnimationType.None:
@@ -81,13 +87,15 @@ public class PopWindow : PopupBaseScript
         switch (animType)
         {
             case WindowAnimationType.None:
+                OnOpened();
+                onPostOpen?.Invoke();
                 break;
             case WindowAnimationType.ScaleFromCenter:
                 // Scale starts at zero so the content grows from nothing. OnOpened runs when the
                 // animation starts, not when it ends.
                 m_WindowContent.localScale = Vector3.zero;
                 OnOpened();
-                m_WindowContent.DOScale(Vector2.one, 0.5f).OnComplete(() =>
+                m_WindowContent.DOScale(Vector3.one, 0.5f).OnComplete(() =>
                 {
                     if (onPostOpen != null)
                     {

@@ -78,7 +78,7 @@ public class PopWindowMgr : Singleton<PopWindowMgr>
     /// <param name="animType">弹窗动态类型</param>
     public void Close(string winName, WindowAnimationType animType = WindowAnimationType.None)
     {
-        var window = m_OpenedWindow.Find((t) => {return t.name == winName; });
+        var window = m_OpenedWindow.Find((t) => {return t != null && t.name == winName; });
         
         if(window == null)
         {

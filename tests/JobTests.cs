@@ -378,7 +378,9 @@ public class JobTests : GameTest
 	public void MiniStoreSellsThePacksOpensTheStoreAndGivesAFreeTry()
 	{
 		BootToHome();
-		Run("tap Selfie", "wait 3", "tap FilterIcon3", "wait 1.5", "tap fullPack", "wait 1");
+		Run("tap Selfie", "wait 3", "tap FilterIcon3", "wait 1.5");
+		Assert.Equal((1f, 1f), (Go("givenPack").transform.localScale.x, Go("StoreBtn").transform.localScale.x));
+		Run("tap fullPack", "wait 1");
 		Assert.Contains("IapPlugin: purchase " + C.GetIAPID(C.IAP_ITEM_ALL_KEY) + " not paid", Logs);
 		Assert.Null(Go("MiniStorePanel"));
 		Run("tap FilterIcon3", "wait 1.5", "tap GetItFreeBtn", "wait 2");

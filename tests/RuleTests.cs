@@ -81,6 +81,7 @@ public class RuleTests : RuleTest
 		mgr.Close(C.STORE_WINDOW_NAME);
 		Player.Frame();
 		Assert.True(again == null);
+		mgr.Close(C.STORE_WINDOW_NAME);
 	}
 
 	[Fact]
