@@ -93,8 +93,8 @@ public class AdvancedButton : Image
 }
 
 /// <summary>
-/// An action with a delay and a sound. With no action the sound plays at once; otherwise sound,
-/// extra action and action run together after the delay.
+/// An action with a delay and a sound. With no action the sound and extra action run at once;
+/// otherwise sound, extra action and action run together after the delay.
 /// </summary>
 public class ActionInfo
 {
@@ -132,6 +132,10 @@ public class ActionInfo
         else
         {
             PlaySound();
+            if (additiveAction != null)
+            {
+                additiveAction();
+            }
         }
     }
 

@@ -328,8 +328,9 @@ public class AudioManager:Singleton<AudioManager>
             // big-endian and the caller's array is changed.
             if (BitConverter.IsLittleEndian)
                 Array.Reverse(array, i * 4, 4);
-            // Dividing by 2^31 scales the value, so a raw 2147483648 becomes 1.
-            floatArr[i] = BitConverter.ToSingle(array, i * 4) / 0x80000000;
+            // Each group is a 32-bit integer sample; dividing by 2^31 scales it, so a raw
+            // -2147483648 becomes -1.
+            floatArr[i] = BitConverter.ToInt32(array, i * 4) / (float)0x80000000;
         }
         return floatArr;
     }

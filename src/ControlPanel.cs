@@ -78,7 +78,6 @@ public class ControlPanel : MonoBehaviour
         if (IsSelectOne && m_Frame == null)
         {
             m_Frame = CurrentSelection.Create(gameObject, string.Empty);
-            m_Frame.transform.SetParent(transform, false);
             // The frame only shows the selection; presses go through it to the decal.
             foreach (var graphic in m_Frame.GetComponentsInChildren<Graphic>())
             {

@@ -25,6 +25,7 @@ public class CurrentSelection : MonoBehaviour
 
         //名前付け
         obj.gameObject.name = "CurrentSelection";
+        obj.transform.SetParent(parent.transform, false);
 
         //シングルトンにする
         Instance = obj.GetComponent<CurrentSelection>();

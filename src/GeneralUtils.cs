@@ -98,7 +98,7 @@ public class GeneralUtils
 	{
 		get
 		{
-			return DateTime.Now.Ticks / 10000000;
+			return DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond;
 		}
 	}
 }

@@ -177,7 +177,7 @@ public class ImagePickerUtils : Singleton<ImagePickerUtils>
                 newTexture.Apply();
                 return newTexture;
             case ImageOrientation.UpMirrored:
-                newTexture = new Texture2D(texture.height, texture.width);
+                newTexture = new Texture2D(texture.width, texture.height);
                 for (int i = 0; i < newTexture.width; ++i)
                 {
                     for (int j = 0; j < newTexture.height; ++j)
@@ -189,7 +189,7 @@ public class ImagePickerUtils : Singleton<ImagePickerUtils>
                 newTexture.Apply();
                 return newTexture;
             case ImageOrientation.DownMirrored:
-                newTexture = new Texture2D(texture.height, texture.width);
+                newTexture = new Texture2D(texture.width, texture.height);
                 for (int i = 0; i < newTexture.width; ++i)
                 {
                     for (int j = 0; j < newTexture.height; ++j)
@@ -201,24 +201,27 @@ public class ImagePickerUtils : Singleton<ImagePickerUtils>
                 newTexture.Apply();
                 return newTexture;
             case ImageOrientation.LeftMirrored:
+                // Flipped as UpMirrored, then turned as Left. For a 4x2 source the new pixel (0,0)
+                // reads the source pixel (3,1).
                 newTexture = new Texture2D(texture.height, texture.width);
                 for (int i = 0; i < newTexture.width; ++i)
                 {
                     for (int j = 0; j < newTexture.height; ++j)
                     {
-                        newTexture.SetPixel(i, j, texture.GetPixel(i, newTexture.height - 1 - j));
+                        newTexture.SetPixel(i, j, texture.GetPixel(newTexture.height - 1 - j, newTexture.width - 1 - i));
                     }
                 }
 
                 newTexture.Apply();
                 return newTexture;
             case ImageOrientation.RightMirrored:
+                // Flipped as UpMirrored, then turned as Right: the new pixel (i,j) reads (j,i).
                 newTexture = new Texture2D(texture.height, texture.width);
                 for (int i = 0; i < newTexture.width; ++i)
                 {
                     for (int j = 0; j < newTexture.height; ++j)
                     {
-                        newTexture.SetPixel(i, j, texture.GetPixel(i, newTexture.height - 1 - j));
+                        newTexture.SetPixel(i, j, texture.GetPixel(j, i));
                     }
                 }
 

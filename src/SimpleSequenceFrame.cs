@@ -26,13 +26,16 @@ public class SimpleSequenceFrame : MonoBehaviour {
 
     private bool isPause;
     private bool isStop = true;
+    private int playCount;
 
     private IEnumerator RenderAnimation()
     {
         int i = 0;
+        int run = playCount;
         // A pause keeps the frame index but still waits one interval per pass. A non-looping sheet
-        // ends after its last frame.
-        while (i < _sfInfo.totalframe && !isStop)
+        // ends after its last frame and counts as stopped, so Play starts it again. A later Play
+        // ends this run.
+        while (i < _sfInfo.totalframe && !isStop && run == playCount)
         {
             if (!isPause)
             {
@@ -45,6 +48,10 @@ public class SimpleSequenceFrame : MonoBehaviour {
                 if (_sfInfo.isloop == 1)
                     i = 0;
             }
+        }
+        if (run == playCount)
+        {
+            isStop = true;
         }
     }
 
@@ -79,7 +86,7 @@ public class SimpleSequenceFrame : MonoBehaviour {
             int vertical;
 
             // Horizontal (isvertical 0): a row holds numX frames, so numX 4, frame 5 gives column 1,
-            // row 1. Vertical (isvertical 1) splits the index by numY instead, as RunSequence does.
+            // row 1. Vertical (isvertical 1): a column holds numY frames, as RunSequence does.
             if (_sfInfo.isvertical != 1)
             {
                 horizontal = i % _sfInfo.numX;
@@ -87,8 +94,8 @@ public class SimpleSequenceFrame : MonoBehaviour {
             }
             else
             {
-                horizontal = i % _sfInfo.numY;
-                vertical = i / _sfInfo.numY;
+                vertical = i % _sfInfo.numY;
+                horizontal = i / _sfInfo.numY;
             }
             var horizontalSize = 1f / (float)_sfInfo.numX;
             var verticalSize = 1f / (float)_sfInfo.numY;
@@ -124,6 +131,7 @@ public class SimpleSequenceFrame : MonoBehaviour {
         {
             isStop = false;
             isPause = false;
+            playCount++;
             Singleton<CoroutineManager>.Instance.DoAction(RenderAnimation());
         }
         else

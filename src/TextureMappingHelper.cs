@@ -350,8 +350,8 @@ public class TextureMappingHelper : MonoBehaviour
             }
             else
             {
-                m_X = Time.frameCount % si.numY;
-                m_Y = (Time.frameCount % (si.numX * si.numY)) / si.numY;
+                m_Y = Time.frameCount % si.numY;
+                m_X = (Time.frameCount % (si.numX * si.numY)) / si.numY;
             }
             float m_OffsetX = 1f / si.numX;
             float m_OffsetY = 1f / si.numY;

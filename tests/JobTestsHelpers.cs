@@ -96,6 +96,14 @@ public class HelperJobTests : GameTest
 		Assert.Equal((2, 4, src.GetPixel(3, 0)), (left.width, left.height, left.GetPixel(0, 0)));
 		var right = ImagePickerUtils.RotateTexture(src, ImageOrientation.Right);
 		Assert.Equal((2, 4, src.GetPixel(0, 1)), (right.width, right.height, right.GetPixel(0, 0)));
+		var upMirrored = ImagePickerUtils.RotateTexture(src, ImageOrientation.UpMirrored);
+		Assert.Equal((4, 2, src.GetPixel(3, 1)), (upMirrored.width, upMirrored.height, upMirrored.GetPixel(3, 0)));
+		var downMirrored = ImagePickerUtils.RotateTexture(src, ImageOrientation.DownMirrored);
+		Assert.Equal((4, 2, src.GetPixel(3, 0)), (downMirrored.width, downMirrored.height, downMirrored.GetPixel(0, 0)));
+		var leftMirrored = ImagePickerUtils.RotateTexture(src, ImageOrientation.LeftMirrored);
+		Assert.Equal((2, 4, src.GetPixel(3, 1)), (leftMirrored.width, leftMirrored.height, leftMirrored.GetPixel(0, 0)));
+		var rightMirrored = ImagePickerUtils.RotateTexture(src, ImageOrientation.RightMirrored);
+		Assert.Equal((2, 4, src.GetPixel(3, 0)), (rightMirrored.width, rightMirrored.height, rightMirrored.GetPixel(0, 3)));
 		Assert.Null(ImagePickerUtils.RotateTexture(src, (ImageOrientation)99));
 	}
 
@@ -246,6 +254,16 @@ public class HelperJobTests : GameTest
 		frames.Stop();
 		Player.RunSeconds(0.3f);
 		Assert.Equal(0.5f, column());
+
+		// A sheet that does not loop stops at its last frame, and Play starts it over.
+		frames.sequenceInfo = frames.sequenceInfo.Replace("\"isloop\": 1", "\"isloop\": 0");
+		frames.Initialize(new DecalInfo(), sheet);
+		frames.Play();
+		Player.RunSeconds(0.5f);
+		Assert.Equal(0.5f, column());
+		frames.Play();
+		Player.RunSeconds(0.05f);
+		Assert.Equal(0f, column());
 	}
 
 	[Fact]
@@ -265,6 +283,13 @@ public class HelperJobTests : GameTest
 		Run("wait 0.5");
 		Assert.Contains("after", Logs);
 		Assert.True(button.interactable);
+
+		// A sound with no action plays at once and leaves the button usable.
+		var sound = Ui<AdvancedButton>("SoundBtn", ab.transform.parent);
+		sound.AddOnClickAction(ActionInfo.GetDefault(), ActionInfo.GetOne(null, 0, "Audios/SFX/cancel"));
+		Run("tap SoundBtn", "wait 1");
+		Assert.Contains("Play sound: Audios/SFX/cancel", Logs);
+		Assert.True(sound.GetComponent<Button>().interactable);
 	}
 
 	[Fact]

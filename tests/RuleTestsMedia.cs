@@ -36,15 +36,15 @@ public class RuleTestsMedia : RuleTest
 	}
 
 	[Fact]
-	public void RawAudioIsBigEndianFloatsOverTwoToThe31()
+	public void RawAudioIsBigEndianIntegersOverTwoToThe31()
 	{
-		var bytes = new byte[] { 0x4F, 0, 0, 0, 0xCE, 0x80, 0, 0, 7, 7 };
+		var bytes = new byte[] { 0x40, 0, 0, 0, 0xC0, 0, 0, 0, 7, 7 };
 		var clip = AudioManager.CreateAudioClipFromBytes(bytes, "raw");
 		Assert.Equal(2, clip.samples);
 		Assert.Equal(44100, clip.frequency);
 		var data = new float[2];
 		clip.GetData(data, 0);
-		Assert.Equal(new[] { 1f, -0.5f }, data);
+		Assert.Equal(new[] { 0.5f, -0.5f }, data);
 	}
 
 	[Fact]
@@ -147,5 +147,12 @@ public class RuleTestsMedia : RuleTest
 		Assert.Equal(Path.GetFullPath(Path.Combine(DataPath, "async", "Stickers", "sun.png")), Path.GetFullPath(got));
 		Assert.Equal(File.ReadAllBytes(Path.Combine(Application.streamingAssetsPath, "Stickers", "sun.png")), File.ReadAllBytes(got));
 		Assert.Equal(string.Empty, missing);
+	}
+
+	[Fact]
+	public void CurrentMilisecondsCountsMilliseconds()
+	{
+		long before = System.DateTime.Now.Ticks / System.TimeSpan.TicksPerMillisecond;
+		Assert.InRange(GeneralUtils.CurrentMiliseconds, before, before + 1000);
 	}
 }

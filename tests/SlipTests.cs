@@ -1,4 +1,4 @@
-// The three slips that gave wrong results: each test failed before its mend.
+// The slips that gave wrong results: each test failed before its mend.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -52,23 +52,42 @@ public class SlipTests : GameTest
 	}
 
 	[Fact]
-	public void HorizontalSheetFramesStayInsideTheTexture()
+	public void SheetFramesStayInsideTheTextureInBothDirections()
 	{
-		var go = new GameObject("Sequence", typeof(MeshFilter), typeof(MeshRenderer));
-		go.GetComponent<MeshRenderer>().sharedMaterial = new Material(Resources.Load<Material>("Shaders/_FilterMat/" + FilterManager.Instance.FilterInfos[0].FilterShaderName));
-		go.GetComponent<MeshFilter>().sharedMesh = new Mesh();
-		var frames = go.AddComponent<SimpleSequenceFrame>();
-		var info = new DecalInfo { sequence = new SequenceFrameInfo { numX = 4, numY = 2, totalframe = 8, isvertical = 0, duration = 0.8 } };
-		frames.Initialize(info, new Texture2D(400, 100));
-
-		frames.Play();
-		var seen = new List<Vector2>();
-		for (int i = 0; i < 60; i++)
+		var material = new Material(Resources.Load<Material>("Shaders/_FilterMat/" + FilterManager.Instance.FilterInfos[0].FilterShaderName));
+		foreach (var (numX, numY, vertical) in new[] { (4, 2, 0), (2, 4, 1) })
 		{
-			Player.Frame();
-			seen.AddRange(go.GetComponent<MeshFilter>().mesh.uv);
+			var go = new GameObject("Sequence", typeof(MeshFilter), typeof(MeshRenderer));
+			go.GetComponent<MeshRenderer>().sharedMaterial = material;
+			go.GetComponent<MeshFilter>().sharedMesh = new Mesh();
+			var frames = go.AddComponent<SimpleSequenceFrame>();
+			var info = new DecalInfo { sequence = new SequenceFrameInfo { numX = numX, numY = numY, totalframe = 8, isvertical = vertical, duration = 0.8 } };
+			frames.Initialize(info, new Texture2D(400, 100));
+
+			frames.Play();
+			var seen = new List<Vector2>();
+			for (int i = 0; i < 60; i++)
+			{
+				Player.Frame();
+				seen.AddRange(go.GetComponent<MeshFilter>().mesh.uv);
+			}
+			Assert.Equal(new Vector2(1, 1), new Vector2(seen.Max(t => t.x), seen.Max(t => t.y)));
 		}
 
-		Assert.Equal(new Vector2(1, 1), new Vector2(seen.Max(t => t.x), seen.Max(t => t.y)));
+		// A sticker's sheet picks its cell by the frame count; a vertical sheet fills each column first.
+		var sticker = new GameObject("Sticker", typeof(MeshFilter), typeof(MeshRenderer));
+		sticker.GetComponent<MeshRenderer>().sharedMaterial = material;
+		var helper = sticker.AddComponent<TextureMappingHelper>();
+		helper.RenderType = RenderType.SEQUENCE;
+		helper.SequenceInfos = new[] { new SequenceFrameInfo { numX = 2, numY = 4, isvertical = 1 } };
+		helper.StartRender();
+		var offsets = (Dictionary<string, Vector2>)typeof(Material).GetField("m_Offsets", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(helper.mats[0]);
+		var cells = new List<Vector2>();
+		for (int i = 0; i < 8; i++)
+		{
+			Player.Frame();
+			cells.Add(offsets["_MainTex"]);
+		}
+		Assert.Equal(new Vector2(0.5f, 0.75f), new Vector2(cells.Max(t => t.x), cells.Max(t => t.y)));
 	}
 }
