@@ -91,9 +91,10 @@ public class VideoSceneScript : FilterCameraSceneScript {
                                     });
         Singleton<AudioManager>.Instance.Replay(AudioManager.SoundType.BackgroundMusic);
         // Capture begins only after the start sound has played for its full length, at half the
-        // configured width and height.
+        // configured width and height, unless the recording was stopped by then.
         Singleton<CoroutineManager>.Instance.DoActionWithDelay(() =>
                                                                     {
+                                                                        if (m_IsStopped) return;
                                                                         video_full_path = C.GetVideoFilePath();
                                                                         capture.StartCapturing(C.VIDEO_WIDTH/2,C.VIDEO_HEIGHT/2,C.VIDEO_FRAME_RATE,C.VIDEO_BITRATE,video_full_path);
                                                                     }, startRecordAudioClip.length);

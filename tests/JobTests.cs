@@ -179,6 +179,8 @@ public class JobTests : GameTest
 		Assert.Equal("Video", SceneName);
 		Assert.False(ring.gameObject.activeSelf);
 		Assert.NotNull(Go("FilterPart"));
+		Run("tap TakePhotoBtn", "wait 0.6", "tap CloseFilter", "wait 3");
+		Assert.False(Find<AndroidVideoCapture>().IsCapturing);
 
 		Run("tap TakePhotoBtn", "wait 2", "tap TakePhotoBtn", "wait 3");
 		Assert.Equal("SaveAndShare", SceneName);
