@@ -29,6 +29,7 @@ public class SaveShareSceneScript : SceneBaseScript
 	private string lSubject = string.Empty;
 
 	private string contentPath = string.Empty;
+	private System.Action m_OnShareFailed, m_OnShareSucceed;
 
 	int frameWidth;
 	int frameHeight;
@@ -140,8 +141,10 @@ public class SaveShareSceneScript : SceneBaseScript
 					lSubject = "Check out my summer party look !";
 					contentPath = (string)m_SceneData.SceneContent;
 					lMsg = "Hey, my friend. I just took a selfie with the new & hot app, Summer Party Makeup - Selfie Lense Camera  from @Example Studio. I love it! What do you think?";
-					PluginManager.Instance.OnShareDidFailed += () => { Log.d("share failed"); };
-					PluginManager.Instance.OnShareDidSuccessed += () => { Log.d("share succeed"); var win = PopWindowMgr.Instance.Open<AlertWindow>(C.ALERT_WINDOW_NAME); win.SetText("Shared succeed!"); };
+					PluginManager.Instance.OnShareDidFailed -= m_OnShareFailed;
+					PluginManager.Instance.OnShareDidSuccessed -= m_OnShareSucceed;
+					PluginManager.Instance.OnShareDidFailed += m_OnShareFailed = () => { Log.d("share failed"); };
+					PluginManager.Instance.OnShareDidSuccessed += m_OnShareSucceed = () => { Log.d("share succeed"); var win = PopWindowMgr.Instance.Open<AlertWindow>(C.ALERT_WINDOW_NAME); win.SetText("Shared succeed!"); };
 					this.SetSharePanelVisible(true);
 				}
 				PluginManager.Instance.OnPermissionAction = null;
@@ -255,6 +258,10 @@ public class SaveShareSceneScript : SceneBaseScript
 
 	private void OnDestroy()
 	{
+		PluginManager.Instance.OnShareDidFailed -= m_OnShareFailed;
+		PluginManager.Instance.OnShareDidSuccessed -= m_OnShareSucceed;
+		PluginManager.Instance.OnImageSaveFailed -= OnImageSaveFailed;
+		PluginManager.Instance.OnImageSaveSuccessed -= OnImageSaveSucceed;
 		if (PhotoView && PhotoView.mainTexture)
 		{
 			GameObject.Destroy(PhotoView.mainTexture);

@@ -343,7 +343,7 @@ public class JobTests : GameTest
 		var saved = Png(Files("Gallery", "*.jpg").Single());
 		Assert.Equal((photo.width, photo.height), (saved.width, saved.height));
 
-		Run("wait 2", "tap ShareBtn", "wait 1");
+		Run("wait 2", "tap ShareBtn", "wait 1", "tap ShareBtn", "wait 1");
 		Assert.NotNull(Go("SharePanel"));
 		Assert.Null(Go("OkBtn"));
 		Run("tap MailButton", "wait 1");
@@ -351,6 +351,7 @@ public class JobTests : GameTest
 		Assert.StartsWith("Subject: Check out my summer party look !", File.ReadAllText(Files("Outbox", "email_1.txt").Single()));
 		Assert.True(new FileInfo(Files("Outbox", "email_1.jpg").Single()).Length > 0);
 		Assert.Equal("Shared succeed!", Message("AlertPanel"));
+		Assert.Single(Logs, "share succeed");
 
 		Run("wait 2", "tap BackBtn", "wait 1");
 		Assert.Equal("PhotoEdit", SceneName);
@@ -358,6 +359,9 @@ public class JobTests : GameTest
 		Assert.Equal("Selfie", SceneName);
 		Run("tap TakePhotoBtn", "wait 1", "tap OkBtn", "wait 1", "tap OkBtn", "wait 2");
 		Assert.Equal("Home", SceneName);
+		PluginManager.Instance.sharePlugin.SaveImage("Other", new byte[] { 1 }, 1);
+		Run("wait 0.5");
+		Assert.Null(Go("AlertPanel"));
 	}
 
 	[Fact]
