@@ -264,7 +264,7 @@ public class FilterCameraSceneScript : SceneBaseScript
     {
         if (adType == AdType.PreLoad)
         {
-            if (!webCamTextureToMatHelper.IsPlaying())
+            if (webCamTextureToMatHelper.IsPlaying())
             {
                 webCamTextureToMatHelper.Pause();
             }

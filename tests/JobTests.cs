@@ -147,6 +147,11 @@ public class JobTests : GameTest
 		Run("tap SwitchCameraBtn", "wait 0.5");
 		Assert.False(helper.requestedIsFrontFacing);
 		Assert.NotEqual(device, helper.GetWebCamTexture().deviceName);
+		var selfie = Find<SelfieSceneScript>();
+		selfie.OnAdsShow(AdType.PreLoad);
+		Assert.False(helper.IsPlaying());
+		selfie.OnCloseVideo(AdType.PreLoad);
+		Assert.True(helper.IsPlaying());
 
 		var panel = (RectTransform)Go("BottomPanel").transform;
 		float shown = panel.anchoredPosition.y;
