@@ -280,6 +280,10 @@ public class JobTests : GameTest
 		var covers = Go("StoryList").GetComponentsInChildren<StoryCoverScript>();
 		Assert.Equal(new[] { "Beach Day", "Pool Party", "Island Trip" }, covers.Select(c => c.Title.text));
 		Assert.Equal("pool_party_cover.png", covers[1].GetComponentsInChildren<RawImage>().First().texture.name);
+		Vector3[] list = new Vector3[4], last = new Vector3[4];
+		((RectTransform)Go("StoryList").transform).GetWorldCorners(list);
+		covers[2].rectTransform.GetWorldCorners(last);
+		Assert.True(last[0].y >= list[0].y, last[0].y + " < " + list[0].y);
 		Run(TouchOn(covers[2]), "wait 2");
 		Assert.Equal("Comic_pack", Go("givenPack").GetComponent<AdvancedButton>().sprite.name);
 		Run("tap closeBtn", "wait 1", TouchOn(covers[0]), "wait 2");
