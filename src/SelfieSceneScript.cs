@@ -32,10 +32,11 @@ public class SelfieSceneScript : FilterCameraSceneScript
                 Kacha.gameObject.SetActive(true);
 
                 var grabFace = Camera.main.GetComponent<GrabFaceScript>();
-                // Added with += on every tap and never removed, so each tap adds another handler
-                // on the same GrabFaceScript.
-                grabFace.ScreenReadyEvent += () =>
+                // Each tap adds its own handler, which removes itself when its capture is ready.
+                System.Action onScreenReady = null;
+                onScreenReady = () =>
                 {
+                    grabFace.ScreenReadyEvent -= onScreenReady;
                     var bytes = grabFace.screenshot.EncodeToPNG();
 
                     // The path comes from a fixed key, so every photo overwrites the previous one.
@@ -71,6 +72,7 @@ public class SelfieSceneScript : FilterCameraSceneScript
                     }
                     
                 };
+                grabFace.ScreenReadyEvent += onScreenReady;
 
                 grabFace.TakeScreenshot(rect);
                 Log.d(rect + "  Screen " + Screen.width +"   " + Screen.height);
