@@ -112,7 +112,11 @@ public class VideoSceneScript : FilterCameraSceneScript {
         // Auto-stop and save only when the ring is full. A manual stop already called OnStopRecord
         // and exits through m_IsStopped.
         if(RecordProgress.fillAmount >= 1)
+        {
+            m_IsStopped = true;
             OnStopRecord();
+            TakePhotoBtn.AddOnClickAction(OnClickRecordBtn);
+        }
     }
 
     /// <summary>
