@@ -253,6 +253,10 @@ public class PhotoEditSceneScript : SceneBaseScript
         {
             Destroy(PhotoView.mainTexture);
         }
+        if (PhotoFrame && PhotoFrame.texture)
+        {
+            Destroy(PhotoFrame.texture);
+        }
     }
 
 
