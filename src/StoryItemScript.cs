@@ -327,6 +327,10 @@ public class StoryItemScript : UGUIBehaviour
     {
         FaceRectTransform.anchoredPosition = new Vector2(-2000, 0);
         EditButton.color = Color.clear;
+        if (ContentImage.texture != null)
+        {
+            Destroy(ContentImage.texture);
+        }
         ContentImage.texture = null;
         ContentImage.color = Color.clear;
     }
@@ -335,8 +339,7 @@ public class StoryItemScript : UGUIBehaviour
         FaceRectTransform.anchoredPosition = new Vector2(-2000, 0);
         EditButton.color = Color.white;
 
-        // Destroys the previous content texture before replacing it; SetPagePrepareWork does not
-        // do this.
+        // Destroys the previous content texture before replacing it.
         if (ContentImage.mainTexture != null)
         {
             Destroy(ContentImage.mainTexture);
@@ -360,6 +363,10 @@ public class StoryItemScript : UGUIBehaviour
     {
         FaceRectTransform.anchoredPosition = new Vector2(-2000, 0);
         EditButton.color = Color.clear;
+        if (ContentImage.texture != null)
+        {
+            Destroy(ContentImage.texture);
+        }
         ContentImage.texture = texture;
         ContentImage.color = Color.white;
     }
