@@ -54,11 +54,11 @@ public class ComicSceneScript : SceneBaseScript
                     // matches the current mode.
                     BackButton.AddOnClickActionNoDefaultSound(() =>
                     {
-                        Singleton<AudioManager>.Instance.PlaySound("Audios/SFX/back", AudioManager.SoundType.SFX, false);
+                        Singleton<AudioManager>.Instance.PlaySound(C.BTN_BACK, AudioManager.SoundType.SFX, false);
                         // Mode is reset to None before leaving so that the next Start does not see
                         // TakePhotoForStory and falls back to the list.
                         StoryManager.Instance.CurrentMode = ViewMode.None;
-                        LaunchSceneScript.DELAY_TIME = 0.5f;
+                        LaunchSceneScript.DELAY_TIME = C.SCENE_LOADING_TIME;
                         LaunchSceneScript.SCENE_NAME = C.HOME_SCENE_NAME;
                         Singleton<GameMgr>.Instance.LoadScene(C.LAUNCH_SCENE_NAME);
                     });
@@ -72,12 +72,12 @@ public class ComicSceneScript : SceneBaseScript
                     GlobalTouch.SetEnable(true);
                     BackButton.AddOnClickActionNoDefaultSound(() =>
                     {
-                        Singleton<AudioManager>.Instance.PlaySound("Audios/SFX/back", AudioManager.SoundType.SFX, false);
+                        Singleton<AudioManager>.Instance.PlaySound(C.BTN_BACK, AudioManager.SoundType.SFX, false);
                         StoryManager.Instance.CurrentMode = ViewMode.List;
                     });
                     OkBtn.AddOnClickActionNoDefaultSound(() =>
                     {
-                        Singleton<AudioManager>.Instance.PlaySound("Audios/SFX/anniu_katong5", AudioManager.SoundType.SFX, false);
+                        Singleton<AudioManager>.Instance.PlaySound(C.BTN_FUNCTION_CLICK, AudioManager.SoundType.SFX, false);
                         Singleton<CoroutineManager>.Instance.DoAction(CaptureComicPages());
                     });
                     Title.text = "Add your Face!";

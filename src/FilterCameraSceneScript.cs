@@ -59,7 +59,7 @@ public class FilterCameraSceneScript : SceneBaseScript
         webCamTextureToMatHelper = webCamTextureScene.webCamTextureToMatHelper;
         SwitchCameraBtn.onClick.AddListener(() =>
         {
-            Singleton<AudioManager>.Instance.PlaySound("Audios/SFX/anniu_katong5", AudioManager.SoundType.SFX, false);
+            Singleton<AudioManager>.Instance.PlaySound(C.BTN_FUNCTION_CLICK, AudioManager.SoundType.SFX, false);
             webCamTextureScene.OnChangeCameraButton();
         });
 

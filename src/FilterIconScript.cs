@@ -68,7 +68,7 @@ public class FilterIconScript : LockItemScript
             }
             else
             {
-                Singleton<AudioManager>.Instance.PlaySound("Audios/SFX/MagicWand", AudioManager.SoundType.SFX, false);
+                Singleton<AudioManager>.Instance.PlaySound(C.MAGIC_WAND, AudioManager.SoundType.SFX, false);
                 Singleton<FilterManager>.Instance.SwitchFilterSet(filterInfo, this);
             }
         });

@@ -94,7 +94,7 @@ public class FullStoreWindow : StoreWindow {
 
     protected override void OnOpened()
     {
-        Singleton<AudioManager>.Instance.PlaySound("Audios/SFX/pop_up_open");
+        Singleton<AudioManager>.Instance.PlaySound(C.POP_SHOP_AUDIO_OPEN);
         var seq = DOTween.Sequence();
 
         // Each button scales in over 0.3 s, one after another, so all five take 1.5 s.
@@ -105,7 +105,7 @@ public class FullStoreWindow : StoreWindow {
 
     protected override void OnClosed()
     {
-        Singleton<AudioManager>.Instance.PlaySound("Audios/SFX/pop_up_close");
+        Singleton<AudioManager>.Instance.PlaySound(C.POP_SHOP_AUDIO_CLOSE);
     }
 
     /// <summary>

@@ -57,13 +57,13 @@ public class HomeSceneScript : SceneBaseScript
 	private void Start ()
     {
         Singleton<CoroutineManager>.Instance.DoActionWithDelay (()=>{
-            ModuleManager.Instance.EnterModule("selfie1.0_home", false);
+            ModuleManager.Instance.EnterModule(C.MODULE_NAME_HOME, false);
             Debug.Log("Enter Home");
         },0.3f);
 
         LogoAnim.GetComponent<Button>().RemoveAllAndAddOnClickAction(() =>
         {
-            Singleton<AudioManager>.Instance.PlaySound("Audios/VoiceOver/VO_logo", AudioManager.SoundType.VoiceOver, false);
+            Singleton<AudioManager>.Instance.PlaySound(C.VO_LOGO, AudioManager.SoundType.VoiceOver, false);
         });
         StartCoroutine(RunLogo());
 
@@ -75,8 +75,8 @@ public class HomeSceneScript : SceneBaseScript
 		Selfie.AddOnClickAction (
 			ActionInfo.GetOne (() => {
 				CreateParticle (Selfie.transform);
-                Singleton<AudioManager>.Instance.PlaySound("Audios/SFX/anniu_katong5");
-			}, 0f, "Audios/SFX/anniu_katong5", AudioManager.SoundType.SFX),
+                Singleton<AudioManager>.Instance.PlaySound(C.BTN_FUNCTION_CLICK);
+			}, 0f, C.BTN_FUNCTION_CLICK, AudioManager.SoundType.SFX),
 			ActionInfo.GetOne (() => {
                 // The callback is set before the request so the result reaches it. It clears
                 // itself afterwards so later requests by other screens do not re-run it.
@@ -84,10 +84,10 @@ public class HomeSceneScript : SceneBaseScript
                     {
                         if (isOk)
                         {
-                            ModuleManager.Instance.EnterModule("selfie1.0_core_selfie", false);
+                            ModuleManager.Instance.EnterModule(C.MODULE_NAME_SELFIE, false);
                             // LaunchSceneScript reads these statics in its Start, so they must be
                             // set before the launch scene loads.
-                            LaunchSceneScript.DELAY_TIME = 0.5f;
+                            LaunchSceneScript.DELAY_TIME = C.SCENE_LOADING_TIME;
                             LaunchSceneScript.SCENE_NAME = C.SELFIE_SCENE_NAME;
                             Singleton<GameMgr>.Instance.LoadScene(C.LAUNCH_SCENE_NAME);
                         }
@@ -95,37 +95,37 @@ public class HomeSceneScript : SceneBaseScript
                         PluginManager.Instance.OnPermissionAction = null;
                     };
                 PluginManager.Instance.permissiom.requestRuntimePermissions(101, 4L);
-			}, C.BUTTON_ACTION_DELAY_WITH_SOUND, "Audios/VoiceOver/VO_selfie", AudioManager.SoundType.VoiceOver),
+			}, C.BUTTON_ACTION_DELAY_WITH_SOUND, C.VO_SELFIE, AudioManager.SoundType.VoiceOver),
 			BAT.ShakeScale);
 
         Comic.AddOnClickAction(
             ActionInfo.GetOne(() =>
             {
                 CreateParticle(Comic.transform);
-                Singleton<AudioManager>.Instance.PlaySound("Audios/SFX/anniu_katong5");
-            }, 0f, "Audios/SFX/anniu_katong5", AudioManager.SoundType.SFX),
+                Singleton<AudioManager>.Instance.PlaySound(C.BTN_FUNCTION_CLICK);
+            }, 0f, C.BTN_FUNCTION_CLICK, AudioManager.SoundType.SFX),
             ActionInfo.GetOne(() =>
             {
-                ModuleManager.Instance.EnterModule("selfie1.0_core_comic", false);
+                ModuleManager.Instance.EnterModule(C.MODULE_NAME_COMIC, false);
                 Destroy(m_Particles);
-                LaunchSceneScript.DELAY_TIME = 0.5f;
+                LaunchSceneScript.DELAY_TIME = C.SCENE_LOADING_TIME;
                 LaunchSceneScript.SCENE_NAME = C.COMIC_SCENE_NAME;
                 Singleton<GameMgr>.Instance.LoadScene(C.LAUNCH_SCENE_NAME);
-            }, C.BUTTON_ACTION_DELAY_WITH_SOUND, "Audios/VoiceOver/VO_comic", AudioManager.SoundType.VoiceOver),
+            }, C.BUTTON_ACTION_DELAY_WITH_SOUND, C.VO_COMIC, AudioManager.SoundType.VoiceOver),
             BAT.ShakeScale);
 
 		Video.AddOnClickAction (
 			ActionInfo.GetOne (() => {
 				CreateParticle (Video.transform);
-                Singleton<AudioManager>.Instance.PlaySound("Audios/SFX/anniu_katong5");
-			}, 0f, "Audios/SFX/anniu_katong5", AudioManager.SoundType.SFX),
+                Singleton<AudioManager>.Instance.PlaySound(C.BTN_FUNCTION_CLICK);
+			}, 0f, C.BTN_FUNCTION_CLICK, AudioManager.SoundType.SFX),
 			ActionInfo.GetOne (() => {
                 PluginManager.Instance.OnPermissionAction = (isOk) =>
                 {
                     if (isOk)
                     {
-                        ModuleManager.Instance.EnterModule("selfie1.0_core_video", false);
-                        LaunchSceneScript.DELAY_TIME = 0.5f;
+                        ModuleManager.Instance.EnterModule(C.MODULE_NAME_VIDEO, false);
+                        LaunchSceneScript.DELAY_TIME = C.SCENE_LOADING_TIME;
                         LaunchSceneScript.SCENE_NAME = C.VIDEO_SCENE_NAME;
                         Singleton<GameMgr>.Instance.LoadScene(C.LAUNCH_SCENE_NAME);
                     }
@@ -133,14 +133,14 @@ public class HomeSceneScript : SceneBaseScript
                     PluginManager.Instance.OnPermissionAction = null;
                 };
                 PluginManager.Instance.permissiom.requestRuntimePermissions(101, 4L);
-            }, C.BUTTON_ACTION_DELAY_WITH_SOUND, "Audios/VoiceOver/VO_record", AudioManager.SoundType.VoiceOver),
+            }, C.BUTTON_ACTION_DELAY_WITH_SOUND, C.VO_RECORD, AudioManager.SoundType.VoiceOver),
 			BAT.ShakeScale);
 
 		Album.AddOnClickAction (
 			ActionInfo.GetOne (() => {
 				CreateParticle (Album.transform);
-                Singleton<AudioManager>.Instance.PlaySound("Audios/SFX/anniu_katong5");
-			}, 0f, "Audios/SFX/anniu_katong5", AudioManager.SoundType.SFX),
+                Singleton<AudioManager>.Instance.PlaySound(C.BTN_FUNCTION_CLICK);
+			}, 0f, C.BTN_FUNCTION_CLICK, AudioManager.SoundType.SFX),
 			ActionInfo.GetOne (() => {
 				// The particles are destroyed before the permission prompt. The callback checks
 				// again because a later click may have created new ones.
@@ -152,8 +152,8 @@ public class HomeSceneScript : SceneBaseScript
                     {
                         if (isOk)
                         {
-                            ModuleManager.Instance.EnterModule("selfie1.0_core_album", false);
-                            Singleton<AudioManager>.Instance.PlaySound("Audios/SFX/anniu_katong5");
+                            ModuleManager.Instance.EnterModule(C.MODULE_NAME_ALBUM, false);
+                            Singleton<AudioManager>.Instance.PlaySound(C.BTN_FUNCTION_CLICK);
 
                             Singleton<ImagePickerUtils>.Instance.PickOneImage();
                         }
@@ -166,7 +166,7 @@ public class HomeSceneScript : SceneBaseScript
                     };
                 PluginManager.Instance.permissiom.requestRuntimePermissions(101, 8388608L);
 
-			}, C.BUTTON_ACTION_DELAY_WITH_SOUND, "Audios/VoiceOver/VO_ablum", AudioManager.SoundType.VoiceOver),
+			}, C.BUTTON_ACTION_DELAY_WITH_SOUND, C.VO_ABLUM, AudioManager.SoundType.VoiceOver),
 			BAT.ShakeScale);
 
 
@@ -229,11 +229,11 @@ public class HomeSceneScript : SceneBaseScript
             BAT.ShakeScale
             );
         
-        Singleton<AudioManager>.Instance.PlaySound("Audios/VoiceOver/VO_logo", AudioManager.SoundType.VoiceOver, false);
+        Singleton<AudioManager>.Instance.PlaySound(C.VO_LOGO, AudioManager.SoundType.VoiceOver, false);
         Debug.Log("HOMETIMES: " + HOME_TIMES);
         // The rating prompt opens on every third home visit until the user taps OK. The counter is
         // reset either way.
-        if (HOME_TIMES>=3 && PlayerPrefs.GetInt("HasRated", 0) != 1)
+        if (HOME_TIMES>=C.HOME_TIMES_BEFORE_RATEUS && PlayerPrefs.GetInt(C.HasRated, 0) != 1)
         {
             Singleton<CoroutineManager>.Instance.DoActionWithDelay(() =>
                 {
@@ -253,7 +253,7 @@ public class HomeSceneScript : SceneBaseScript
                     {
                         // The flag is saved before leaving for the store, so the automatic prompt
                         // never returns once accepted.
-                        PlayerPrefs.SetInt("HasRated", 1);
+                        PlayerPrefs.SetInt(C.HasRated, 1);
                         PluginManager.Instance.RateUs();
                     });
                 }, 0.5f);
@@ -267,7 +267,7 @@ public class HomeSceneScript : SceneBaseScript
         storeIconHeight = -_cameraBottomHeight + 1.54f;
         StoreBtn.transform.SetPosY(storeIconHeight);
 
-        Singleton<AudioManager>.Instance.PlaySound("Audios/home bgm",AudioManager.SoundType.BackgroundMusic,true);
+        Singleton<AudioManager>.Instance.PlaySound(C.HOME_BGM,AudioManager.SoundType.BackgroundMusic,true);
     }
 
 	protected override string GetSceneName ()

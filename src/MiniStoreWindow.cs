@@ -37,13 +37,13 @@ public class MiniStoreWindow : StoreWindow
         // The window's own Button, e.g. its background, closes the popup on tap.
         GetComponent<Button>().onClick.AddListener(() =>
                                                        {
-                                                           Singleton<AudioManager>.Instance.PlaySound("Audios/SFX/anniu_katong5");
+                                                           Singleton<AudioManager>.Instance.PlaySound(C.BTN_FUNCTION_CLICK);
                                                            Close();
                                                        });
 
         fullPack.AddOnClickAction(() =>
                                 {
-                                    Singleton<AudioManager>.Instance.PlaySound("Audios/SFX/anniu_katong5");
+                                    Singleton<AudioManager>.Instance.PlaySound(C.BTN_FUNCTION_CLICK);
 
                                     if (!PluginManager.netAvailable)
                                     {
@@ -56,7 +56,7 @@ public class MiniStoreWindow : StoreWindow
                                 });
         givenPack.AddOnClickAction(() =>
                                     {
-                                        Singleton<AudioManager>.Instance.PlaySound("Audios/SFX/anniu_katong5");
+                                        Singleton<AudioManager>.Instance.PlaySound(C.BTN_FUNCTION_CLICK);
 
                                         if (!PluginManager.netAvailable)
                                         {
@@ -76,7 +76,7 @@ public class MiniStoreWindow : StoreWindow
         });
         GetItFreeBtn.AddOnClickAction(() =>
                                         {
-                                            Singleton<AudioManager>.Instance.PlaySound("Audios/SFX/anniu_katong5");
+                                            Singleton<AudioManager>.Instance.PlaySound(C.BTN_FUNCTION_CLICK);
 
                                             if (!PluginManager.netAvailable)
                                             {
@@ -140,7 +140,7 @@ public class MiniStoreWindow : StoreWindow
 
     protected override void OnOpened()
     {
-        Singleton<AudioManager>.Instance.PlaySound("Audios/SFX/pop_up_open");
+        Singleton<AudioManager>.Instance.PlaySound(C.POP_SHOP_AUDIO_OPEN);
         var seq = DOTween.Sequence();
 
         // givenPack, then StoreBtn, 0.3 s each.
@@ -149,7 +149,7 @@ public class MiniStoreWindow : StoreWindow
 
     protected override void OnClosed()
     {
-        Singleton<AudioManager>.Instance.PlaySound("Audios/SFX/pop_up_close");
+        Singleton<AudioManager>.Instance.PlaySound(C.POP_SHOP_AUDIO_CLOSE);
     }
 
     protected virtual void OnNetUnavailable()

@@ -114,7 +114,7 @@ public class PhotoEditSceneScript : SceneBaseScript
         // calling a destroyed scene.
         PluginManager.Instance.OnAdsRemoveHandler += OnCloseVideo;
         PluginManager.Instance.OnAdsShowHandler += OnAdsShow;
-        AudioManager.Instance.PlaySound("Audios/home bgm", AudioManager.SoundType.BackgroundMusic, true);
+        AudioManager.Instance.PlaySound(C.HOME_BGM, AudioManager.SoundType.BackgroundMusic, true);
     }
 
     private void Update()
@@ -128,7 +128,7 @@ public class PhotoEditSceneScript : SceneBaseScript
 
     private void OnClickOkBtn()
     {
-        AudioManager.Instance.PlaySound("Audios/SFX/anniu_katong5", AudioManager.SoundType.SFX, false);
+        AudioManager.Instance.PlaySound(C.BTN_FUNCTION_CLICK, AudioManager.SoundType.SFX, false);
         var texname = C.GetTextureName(C.TEX_KEY_PHOTO_WITH_STICKER);
         var cor = CoroutineManager.Instance;
         // Steps run one by one so the edit frame and panels are hidden before the screenshot is
@@ -171,7 +171,7 @@ public class PhotoEditSceneScript : SceneBaseScript
 
     private void OnBackToSelfieScene()
     {
-        AudioManager.Instance.PlaySound("Audios/SFX/anniu_katong5", AudioManager.SoundType.SFX, false);
+        AudioManager.Instance.PlaySound(C.BTN_FUNCTION_CLICK, AudioManager.SoundType.SFX, false);
         GameMgr.Instance.LoadScene(C.SELFIE_SCENE_NAME);
     }
 

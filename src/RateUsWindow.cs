@@ -15,7 +15,7 @@ public class RateUsWindow : PopWindow {
                                     action();
                                     Close();
                                 });
-        CancelBtn.AddOnClickAction(ActionInfo.GetOne(null, 0, "Audios/SFX/cancel"), ActionInfo.GetOne(() => Close(), 0, string.Empty), BAT.ShakeScale);
+        CancelBtn.AddOnClickAction(ActionInfo.GetOne(null, 0, C.BTN_CANCEL), ActionInfo.GetOne(() => Close(), 0, string.Empty), BAT.ShakeScale);
     }
 
 	public override void Start(){

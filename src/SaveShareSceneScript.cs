@@ -51,7 +51,7 @@ public class SaveShareSceneScript : SceneBaseScript
 		// set title
 		OkBtn.AddOnClickAction(() =>
 		{
-			LaunchSceneScript.DELAY_TIME = 0.5f;
+			LaunchSceneScript.DELAY_TIME = C.SCENE_LOADING_TIME;
 			LaunchSceneScript.SCENE_NAME = C.HOME_SCENE_NAME;
 			GameMgr.Instance.LoadScene(C.LAUNCH_SCENE_NAME);
 		});
@@ -111,13 +111,13 @@ public class SaveShareSceneScript : SceneBaseScript
 							{
 								var tex = PhotoView.texture as Texture2D;
 								var data = tex.EncodeToJPG();
-								PluginManager.Instance.sharePlugin.SaveImage("Summer Party Makeup", data, data.Length);
+								PluginManager.Instance.sharePlugin.SaveImage(C.PROJECT_NAME, data, data.Length);
 							}
 							break;
 						case ContentType.Video:
 							if (!string.IsNullOrEmpty((string)m_SceneData.SceneContent))
 							{
-								PluginManager.Instance.sharePlugin.SaveVideo((string)m_SceneData.SceneContent, "Summer Party Makeup");
+								PluginManager.Instance.sharePlugin.SaveVideo((string)m_SceneData.SceneContent, C.PROJECT_NAME);
 							}
 							break;
 					}

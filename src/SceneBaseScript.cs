@@ -17,8 +17,8 @@ public class SceneBaseScript : UGUIBehaviour
         {
             BackBtn.onClick.AddListener(() =>
             {
-                AudioManager.Instance.PlaySound("Audios/SFX/back", AudioManager.SoundType.SFX, false);
-                LaunchSceneScript.DELAY_TIME = 0.5f;
+                AudioManager.Instance.PlaySound(C.BTN_BACK, AudioManager.SoundType.SFX, false);
+                LaunchSceneScript.DELAY_TIME = C.SCENE_LOADING_TIME;
                 LaunchSceneScript.SCENE_NAME = C.HOME_SCENE_NAME;
                 GameMgr.Instance.LoadScene(C.LAUNCH_SCENE_NAME);
             });

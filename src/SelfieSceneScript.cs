@@ -28,7 +28,7 @@ public class SelfieSceneScript : FilterCameraSceneScript
                 {
                     rect = new Rect(0, 0, Screen.width , Screen.height);
                 }
-                Singleton<AudioManager>.Instance.PlaySound("Audios/SFX/button_camera", AudioManager.SoundType.SFX, false);
+                Singleton<AudioManager>.Instance.PlaySound(C.AUDIO_BUTTON_CAMERA, AudioManager.SoundType.SFX, false);
                 Kacha.gameObject.SetActive(true);
 
                 var grabFace = Camera.main.GetComponent<GrabFaceScript>();
@@ -79,7 +79,7 @@ public class SelfieSceneScript : FilterCameraSceneScript
             });
 
             CloseFilter.RemoveAllAndAddOnClickAction(()=>{
-                Singleton<AudioManager>.Instance.PlaySound("Audios/SFX/anniu_katong5", AudioManager.SoundType.SFX, false);
+                Singleton<AudioManager>.Instance.PlaySound(C.BTN_FUNCTION_CLICK, AudioManager.SoundType.SFX, false);
                 Singleton<FilterManager>.Instance.CloseFilter();
             });
 
@@ -90,7 +90,7 @@ public class SelfieSceneScript : FilterCameraSceneScript
             }
             AlbumBtn.AddOnClickAction(() =>
             {
-                Singleton<AudioManager>.Instance.PlaySound("Audios/SFX/anniu_katong5", AudioManager.SoundType.SFX, false);
+                Singleton<AudioManager>.Instance.PlaySound(C.BTN_FUNCTION_CLICK, AudioManager.SoundType.SFX, false);
                 Singleton<ImagePickerUtils>.Instance.PickOneImage();
             });
 
@@ -113,7 +113,7 @@ public class SelfieSceneScript : FilterCameraSceneScript
             // the comic scene loads.
             BackBtn.RemoveAllAndAddOnClickAction(() =>
             {
-                Singleton<AudioManager>.Instance.PlaySound("Audios/SFX/back", AudioManager.SoundType.SFX, false);
+                Singleton<AudioManager>.Instance.PlaySound(C.BTN_BACK, AudioManager.SoundType.SFX, false);
                 Singleton<StoryManager>.Instance.SetStoryPageFace(new FaceComicData()
                 {
                     faceTextureName = string.Empty,

@@ -62,7 +62,7 @@ public class StickerIconScript : LockItemScript
 			}
 			else
 			{
-				AudioManager.Instance.PlaySound("Audios/SFX/MagicWand", AudioManager.SoundType.SFX, false);
+				AudioManager.Instance.PlaySound(C.MAGIC_WAND, AudioManager.SoundType.SFX, false);
 				AudioManager.Instance.PlaySound(C.GetRandomVOedit(), AudioManager.SoundType.VoiceOver, false);
 				// add sticker effect 
 				if (decalInfo.type == 0)

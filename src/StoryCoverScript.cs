@@ -39,7 +39,7 @@ public class StoryCoverScript : LockItemScript
         button = GetComponent<Button>();
         button.onClick.AddListener(() =>
         {
-            Singleton<AudioManager>.Instance.PlaySound("Audios/SFX/anniu_katong5", AudioManager.SoundType.SFX, false);
+            Singleton<AudioManager>.Instance.PlaySound(C.BTN_FUNCTION_CLICK, AudioManager.SoundType.SFX, false);
             // Blocks further taps for 2 seconds so one tap cannot trigger the action twice.
             UGUIUtils.LockScreenWithAutoUnlock(2f);
             if (IsLocked)

@@ -35,7 +35,7 @@ public class VideoSceneScript : FilterCameraSceneScript {
                                 {
                                     TakePhotoBtn.AddOnClickAction(OnClickRecordBtn);
                                     CloseFilter.RemoveAllAndAddOnClickAction(() => { 
-                                                                                      Singleton<AudioManager>.Instance.PlaySound("Audios/SFX/anniu_katong5");
+                                                                                      Singleton<AudioManager>.Instance.PlaySound(C.BTN_FUNCTION_CLICK);
                                                                                       Singleton<FilterManager>.Instance.CloseFilter();
                                                                                     });
                                     // With ads removed, both buttons sit 200 units lower (y -877
@@ -63,7 +63,7 @@ public class VideoSceneScript : FilterCameraSceneScript {
     /// </summary>
     private void OnClickRecordBtn()
     {
-        AudioClip startRecordAudioClip = Singleton<AudioManager>.Instance.PlaySound("Audios/SFX/record_start");
+        AudioClip startRecordAudioClip = Singleton<AudioManager>.Instance.PlaySound(C.SFX_RECORD_START);
         CloseFilter.RemoveAllAndAddOnClickAction(() =>
                                                     {
                                                         m_IsStopped = true;
@@ -106,7 +106,7 @@ public class VideoSceneScript : FilterCameraSceneScript {
         // per frame at 60 fps) whatever Time.timeScale is.
         while (RecordProgress.fillAmount < 1 && !m_IsStopped)
         {
-            RecordProgress.fillAmount += Time.unscaledDeltaTime*1/15f;
+            RecordProgress.fillAmount += Time.unscaledDeltaTime / C.RECORD_DURATION;
             yield return null;
         }
         // Auto-stop and save only when the ring is full. A manual stop already called OnStopRecord
@@ -127,15 +127,15 @@ public class VideoSceneScript : FilterCameraSceneScript {
     {
         if (isSave)
         {
-            Singleton<AudioManager>.Instance.PlaySound("Audios/SFX/record_stop");
+            Singleton<AudioManager>.Instance.PlaySound(C.SFX_RECORD_STOP);
         }
         else
         {
-            Singleton<AudioManager>.Instance.PlaySound("Audios/SFX/cancel");
+            Singleton<AudioManager>.Instance.PlaySound(C.BTN_CANCEL);
         }
         CloseFilter.GetComponent<AdvancedButton>().sprite = SpriteManager.GetSprite("Filter_Close");
         CloseFilter.RemoveAllAndAddOnClickAction(() => { 
-                                                          Singleton<AudioManager>.Instance.PlaySound("Audios/SFX/anniu_katong5");
+                                                          Singleton<AudioManager>.Instance.PlaySound(C.BTN_FUNCTION_CLICK);
                                                           Singleton<FilterManager>.Instance.CloseFilter();
                                                         });
         BottomPanelBG.color = Color.white;
