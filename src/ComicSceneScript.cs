@@ -54,36 +54,36 @@ public class ComicSceneScript : SceneBaseScript
                     // matches the current mode.
                     BackButton.AddOnClickActionNoDefaultSound(() =>
                     {
-                        Singleton<AudioManager>.Instance.PlaySound(C.BTN_BACK, AudioManager.SoundType.SFX, false);
+                        AudioManager.Instance.PlaySound(C.BTN_BACK, AudioManager.SoundType.SFX, false);
                         // Mode is reset to None before leaving so that the next Start does not see
                         // TakePhotoForStory and falls back to the list.
                         StoryManager.Instance.CurrentMode = ViewMode.None;
                         LaunchSceneScript.DELAY_TIME = C.SCENE_LOADING_TIME;
                         LaunchSceneScript.SCENE_NAME = C.HOME_SCENE_NAME;
-                        Singleton<GameMgr>.Instance.LoadScene(C.LAUNCH_SCENE_NAME);
+                        GameMgr.Instance.LoadScene(C.LAUNCH_SCENE_NAME);
                     });
                     OkBtn.gameObject.SetActive(false);
                     Title.text = "Choose your Story";
                     OpenViewPanel(StoryViewType.StoryList);
-                    Singleton<AudioManager>.Instance.PlaySound(C.GetRandomBGM(), AudioManager.SoundType.BackgroundMusic, true);
+                    AudioManager.Instance.PlaySound(C.GetRandomBGM(), AudioManager.SoundType.BackgroundMusic, true);
                     break;
                 case ViewMode.EditStory:
                     ControlPanel.SetEnable(true);
                     GlobalTouch.SetEnable(true);
                     BackButton.AddOnClickActionNoDefaultSound(() =>
                     {
-                        Singleton<AudioManager>.Instance.PlaySound(C.BTN_BACK, AudioManager.SoundType.SFX, false);
+                        AudioManager.Instance.PlaySound(C.BTN_BACK, AudioManager.SoundType.SFX, false);
                         StoryManager.Instance.CurrentMode = ViewMode.List;
                     });
                     OkBtn.AddOnClickActionNoDefaultSound(() =>
                     {
-                        Singleton<AudioManager>.Instance.PlaySound(C.BTN_FUNCTION_CLICK, AudioManager.SoundType.SFX, false);
-                        Singleton<CoroutineManager>.Instance.DoAction(CaptureComicPages());
+                        AudioManager.Instance.PlaySound(C.BTN_FUNCTION_CLICK, AudioManager.SoundType.SFX, false);
+                        CoroutineManager.Instance.DoAction(CaptureComicPages());
                     });
                     Title.text = "Add your Face!";
                     OkBtn.gameObject.SetActive(true);
                     OpenViewPanel(StoryViewType.StoryEdit);
-                    Singleton<AudioManager>.Instance.PlaySound(C.GetRandomBGM(), AudioManager.SoundType.BackgroundMusic, true);
+                    AudioManager.Instance.PlaySound(C.GetRandomBGM(), AudioManager.SoundType.BackgroundMusic, true);
                     break;
             }
         };
@@ -143,7 +143,7 @@ public class ComicSceneScript : SceneBaseScript
         yield return null;
         CloseViewPanel(StoryViewType.StoryEdit);
         // Go to static picture scene
-        Singleton<GameMgr>.Instance.SetSceneData(C.SAVE_AND_SHARE_SCENE,
+        GameMgr.Instance.SetSceneData(C.SAVE_AND_SHARE_SCENE,
             new SceneData
             {
                 SceneTitle = "Save",
@@ -152,7 +152,7 @@ public class ComicSceneScript : SceneBaseScript
                 SceneContent = texName,
                 ContentType = ContentType.Texture
             });
-        Singleton<GameMgr>.Instance.LoadSceneAsync(C.SAVE_AND_SHARE_SCENE, C.COMIC_SCENE_NAME, 0);
+        GameMgr.Instance.LoadSceneAsync(C.SAVE_AND_SHARE_SCENE, C.COMIC_SCENE_NAME, 0);
     }
     #endregion
     #endregion

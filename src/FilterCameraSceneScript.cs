@@ -59,7 +59,7 @@ public class FilterCameraSceneScript : SceneBaseScript
         webCamTextureToMatHelper = webCamTextureScene.webCamTextureToMatHelper;
         SwitchCameraBtn.onClick.AddListener(() =>
         {
-            Singleton<AudioManager>.Instance.PlaySound(C.BTN_FUNCTION_CLICK, AudioManager.SoundType.SFX, false);
+            AudioManager.Instance.PlaySound(C.BTN_FUNCTION_CLICK, AudioManager.SoundType.SFX, false);
             webCamTextureScene.OnChangeCameraButton();
         });
 
@@ -79,7 +79,7 @@ public class FilterCameraSceneScript : SceneBaseScript
                 var filterIconScript = filterSetScript.Items[j];
                 // Flat index: set 1, item 2 reads FilterInfos[1*5+2] = FilterInfos[7]. FilterInfos
                 // must hold at least sets*5 entries, or this throws ArgumentOutOfRangeException.
-                filterIconScript.SetFilterInfo(Singleton<FilterManager>.Instance
+                filterIconScript.SetFilterInfo(FilterManager.Instance
                     .FilterInfos[i*FilterSetScript.FilterCount + j]);
             }
         }
@@ -89,17 +89,17 @@ public class FilterCameraSceneScript : SceneBaseScript
         LabelScript.SetOnClick(MoveBottomPanel);
 
 
-        Singleton<FilterManager>.Instance.OnChangeAudio = (clip =>
+        FilterManager.Instance.OnChangeAudio = (clip =>
         {
-            Singleton<AudioManager>.Instance.PlaySound(C.GetRandomBGM(), AudioManager.SoundType.BackgroundMusic, true);
+            AudioManager.Instance.PlaySound(C.GetRandomBGM(), AudioManager.SoundType.BackgroundMusic, true);
         });
 
        
 
-        Singleton<FilterManager>.Instance.OnChangeBlend = OnChangeBlendImp;
+        FilterManager.Instance.OnChangeBlend = OnChangeBlendImp;
 
 
-        Singleton<FilterManager>.Instance.OnChangeShader = (mat =>
+        FilterManager.Instance.OnChangeShader = (mat =>
         {
             // The camera texture is read from the outgoing material so the new material keeps
             // showing the live feed.
@@ -116,7 +116,7 @@ public class FilterCameraSceneScript : SceneBaseScript
         });
 
 
-        Singleton<FilterManager>.Instance.OnChangeParticle = (prefab =>
+        FilterManager.Instance.OnChangeParticle = (prefab =>
         {
             // Unity's null check also skips particles that were already destroyed.
             for (int i = 0; i < m_Particles.Count; i++)
@@ -152,7 +152,7 @@ public class FilterCameraSceneScript : SceneBaseScript
 
         // Selects the first filter half a second later by clicking it, so the lock check in the
         // click handler still applies.
-        Singleton<CoroutineManager>.Instance.DoAction(CoroutineRunner.ActionAfterDelay(() =>
+        CoroutineManager.Instance.DoAction(CoroutineRunner.ActionAfterDelay(() =>
         {
             filterSetScripts[0].Items[0].GetComponent<Button>().onClick.Invoke();
         }, 0.5f));

@@ -58,7 +58,7 @@ public class FilterIconScript : LockItemScript
                     return;
                 }
                 var win =
-                    Singleton<PopWindowMgr>.Instance.Open<MiniStoreWindow>(C.MINISTORE_WINDOW_NAME) as MiniStoreWindow;
+                    PopWindowMgr.Instance.Open<MiniStoreWindow>(C.MINISTORE_WINDOW_NAME) as MiniStoreWindow;
                 win.LoadPack("filters");
                 
                 // Records the item that opened the store.
@@ -68,8 +68,8 @@ public class FilterIconScript : LockItemScript
             }
             else
             {
-                Singleton<AudioManager>.Instance.PlaySound(C.MAGIC_WAND, AudioManager.SoundType.SFX, false);
-                Singleton<FilterManager>.Instance.SwitchFilterSet(filterInfo, this);
+                AudioManager.Instance.PlaySound(C.MAGIC_WAND, AudioManager.SoundType.SFX, false);
+                FilterManager.Instance.SwitchFilterSet(filterInfo, this);
             }
         });
     }

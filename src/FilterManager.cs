@@ -62,14 +62,14 @@ public class FilterManager : Singleton<FilterManager>
         }
 
         // Each asset load is a separate action handed to the CoroutineManager.
-        var cm = Singleton<CoroutineManager>.Instance;
+        var cm = CoroutineManager.Instance;
 
         var actions = new List<System.Action>();
 
         actions.Add(() =>
         {
-            Singleton<AudioManager>.Instance.PlaySound(C.GetRandomBGM(), AudioManager.SoundType.BackgroundMusic, true);
-            Singleton<AudioManager>.Instance.PlaySound(C.GetRandomVOselfie(), AudioManager.SoundType.VoiceOver, false);
+            AudioManager.Instance.PlaySound(C.GetRandomBGM(), AudioManager.SoundType.BackgroundMusic, true);
+            AudioManager.Instance.PlaySound(C.GetRandomVOselfie(), AudioManager.SoundType.VoiceOver, false);
         });
 
         actions.Add(() =>

@@ -94,7 +94,7 @@ public class FullStoreWindow : StoreWindow {
 
     protected override void OnOpened()
     {
-        Singleton<AudioManager>.Instance.PlaySound(C.POP_SHOP_AUDIO_OPEN);
+        AudioManager.Instance.PlaySound(C.POP_SHOP_AUDIO_OPEN);
         var seq = DOTween.Sequence();
 
         // Each button scales in over 0.3 s, one after another, so all five take 1.5 s.
@@ -105,7 +105,7 @@ public class FullStoreWindow : StoreWindow {
 
     protected override void OnClosed()
     {
-        Singleton<AudioManager>.Instance.PlaySound(C.POP_SHOP_AUDIO_CLOSE);
+        AudioManager.Instance.PlaySound(C.POP_SHOP_AUDIO_CLOSE);
     }
 
     /// <summary>
@@ -113,7 +113,7 @@ public class FullStoreWindow : StoreWindow {
     /// </summary>
     protected virtual void OnNetUnavailable()
     {
-        AlertWindow window = Singleton<PopWindowMgr>.Instance.Open<AlertWindow>(C.ALERT_WINDOW_NAME);
+        AlertWindow window = PopWindowMgr.Instance.Open<AlertWindow>(C.ALERT_WINDOW_NAME);
         window.SetText("Please check your network!");
     }
 }

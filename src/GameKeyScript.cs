@@ -23,7 +23,7 @@ public class GameKeyScript : MonoBehaviour {
             {
                 // Hides the MoreGameButton while the quit dialog is open and shows it again when
                 // the dialog closes.
-                OkCancelWindow window = Singleton<PopWindowMgr>.Instance.Open<OkCancelWindow>(C.OK_CANCEL_WINDOW_NAME, WindowAnimationType.ScaleFromCenter, () => { if (hideOne) hideOne.gameObject.SetActive(false); }, null, () => { if (hideOne) hideOne.gameObject.SetActive(true); }, true);
+                OkCancelWindow window = PopWindowMgr.Instance.Open<OkCancelWindow>(C.OK_CANCEL_WINDOW_NAME, WindowAnimationType.ScaleFromCenter, () => { if (hideOne) hideOne.gameObject.SetActive(false); }, null, () => { if (hideOne) hideOne.gameObject.SetActive(true); }, true);
                 window.SetText("Are you sure you want to quit this game?");
                 window.SetAction(() =>
                 {

@@ -50,7 +50,7 @@ public class GameMgr : Singleton<GameMgr>
 			m_SceneNames.RemoveAt (0);
 		}
 		m_SceneNames.Add (sceneName);
-		Singleton<CoroutineManager>.Instance.DoAction (LoadScene (sceneName, unloadSceneName, loadingTime));
+		CoroutineManager.Instance.DoAction (LoadScene (sceneName, unloadSceneName, loadingTime));
 	}
 
 	private IEnumerator LoadScene (string sceneName, string unloadSceneName, float loadingTime)

@@ -56,14 +56,14 @@ public class HomeSceneScript : SceneBaseScript
     
 	private void Start ()
     {
-        Singleton<CoroutineManager>.Instance.DoActionWithDelay (()=>{
+        CoroutineManager.Instance.DoActionWithDelay (()=>{
             ModuleManager.Instance.EnterModule(C.MODULE_NAME_HOME, false);
             Debug.Log("Enter Home");
         },0.3f);
 
         LogoAnim.GetComponent<Button>().RemoveAllAndAddOnClickAction(() =>
         {
-            Singleton<AudioManager>.Instance.PlaySound(C.VO_LOGO, AudioManager.SoundType.VoiceOver, false);
+            AudioManager.Instance.PlaySound(C.VO_LOGO, AudioManager.SoundType.VoiceOver, false);
         });
         StartCoroutine(RunLogo());
 
@@ -75,7 +75,7 @@ public class HomeSceneScript : SceneBaseScript
 		Selfie.AddOnClickAction (
 			ActionInfo.GetOne (() => {
 				CreateParticle (Selfie.transform);
-                Singleton<AudioManager>.Instance.PlaySound(C.BTN_FUNCTION_CLICK);
+                AudioManager.Instance.PlaySound(C.BTN_FUNCTION_CLICK);
 			}, 0f, C.BTN_FUNCTION_CLICK, AudioManager.SoundType.SFX),
 			ActionInfo.GetOne (() => {
                 // The callback is set before the request so the result reaches it. It clears
@@ -89,7 +89,7 @@ public class HomeSceneScript : SceneBaseScript
                             // set before the launch scene loads.
                             LaunchSceneScript.DELAY_TIME = C.SCENE_LOADING_TIME;
                             LaunchSceneScript.SCENE_NAME = C.SELFIE_SCENE_NAME;
-                            Singleton<GameMgr>.Instance.LoadScene(C.LAUNCH_SCENE_NAME);
+                            GameMgr.Instance.LoadScene(C.LAUNCH_SCENE_NAME);
                         }
                         Destroy(m_Particles);
                         PluginManager.Instance.OnPermissionAction = null;
@@ -102,7 +102,7 @@ public class HomeSceneScript : SceneBaseScript
             ActionInfo.GetOne(() =>
             {
                 CreateParticle(Comic.transform);
-                Singleton<AudioManager>.Instance.PlaySound(C.BTN_FUNCTION_CLICK);
+                AudioManager.Instance.PlaySound(C.BTN_FUNCTION_CLICK);
             }, 0f, C.BTN_FUNCTION_CLICK, AudioManager.SoundType.SFX),
             ActionInfo.GetOne(() =>
             {
@@ -110,14 +110,14 @@ public class HomeSceneScript : SceneBaseScript
                 Destroy(m_Particles);
                 LaunchSceneScript.DELAY_TIME = C.SCENE_LOADING_TIME;
                 LaunchSceneScript.SCENE_NAME = C.COMIC_SCENE_NAME;
-                Singleton<GameMgr>.Instance.LoadScene(C.LAUNCH_SCENE_NAME);
+                GameMgr.Instance.LoadScene(C.LAUNCH_SCENE_NAME);
             }, C.BUTTON_ACTION_DELAY_WITH_SOUND, C.VO_COMIC, AudioManager.SoundType.VoiceOver),
             BAT.ShakeScale);
 
 		Video.AddOnClickAction (
 			ActionInfo.GetOne (() => {
 				CreateParticle (Video.transform);
-                Singleton<AudioManager>.Instance.PlaySound(C.BTN_FUNCTION_CLICK);
+                AudioManager.Instance.PlaySound(C.BTN_FUNCTION_CLICK);
 			}, 0f, C.BTN_FUNCTION_CLICK, AudioManager.SoundType.SFX),
 			ActionInfo.GetOne (() => {
                 PluginManager.Instance.OnPermissionAction = (isOk) =>
@@ -127,7 +127,7 @@ public class HomeSceneScript : SceneBaseScript
                         ModuleManager.Instance.EnterModule(C.MODULE_NAME_VIDEO, false);
                         LaunchSceneScript.DELAY_TIME = C.SCENE_LOADING_TIME;
                         LaunchSceneScript.SCENE_NAME = C.VIDEO_SCENE_NAME;
-                        Singleton<GameMgr>.Instance.LoadScene(C.LAUNCH_SCENE_NAME);
+                        GameMgr.Instance.LoadScene(C.LAUNCH_SCENE_NAME);
                     }
                     Destroy(m_Particles);
                     PluginManager.Instance.OnPermissionAction = null;
@@ -139,7 +139,7 @@ public class HomeSceneScript : SceneBaseScript
 		Album.AddOnClickAction (
 			ActionInfo.GetOne (() => {
 				CreateParticle (Album.transform);
-                Singleton<AudioManager>.Instance.PlaySound(C.BTN_FUNCTION_CLICK);
+                AudioManager.Instance.PlaySound(C.BTN_FUNCTION_CLICK);
 			}, 0f, C.BTN_FUNCTION_CLICK, AudioManager.SoundType.SFX),
 			ActionInfo.GetOne (() => {
 				// The particles are destroyed before the permission prompt. The callback checks
@@ -153,9 +153,9 @@ public class HomeSceneScript : SceneBaseScript
                         if (isOk)
                         {
                             ModuleManager.Instance.EnterModule(C.MODULE_NAME_ALBUM, false);
-                            Singleton<AudioManager>.Instance.PlaySound(C.BTN_FUNCTION_CLICK);
+                            AudioManager.Instance.PlaySound(C.BTN_FUNCTION_CLICK);
 
-                            Singleton<ImagePickerUtils>.Instance.PickOneImage();
+                            ImagePickerUtils.Instance.PickOneImage();
                         }
 
                         if (m_Particles)
@@ -183,7 +183,7 @@ public class HomeSceneScript : SceneBaseScript
             ActionInfo.GetDefault(),
             ActionInfo.GetOne(() =>
                 {
-                    RateUsWindow window = Singleton<PopWindowMgr>.Instance.Open<RateUsWindow>(C.RATEUS_WINDOW_NAME, 
+                    RateUsWindow window = PopWindowMgr.Instance.Open<RateUsWindow>(C.RATEUS_WINDOW_NAME, 
                         WindowAnimationType.ScaleFromCenter,
                         () =>
                         {
@@ -209,7 +209,7 @@ public class HomeSceneScript : SceneBaseScript
             ActionInfo.GetDefault(),
             ActionInfo.GetOne(() =>
                 {
-                    Singleton<PopWindowMgr>.Instance.Open<FullStoreWindow>(C.STORE_WINDOW_NAME,WindowAnimationType.ScaleFromCenter,()=>
+                    PopWindowMgr.Instance.Open<FullStoreWindow>(C.STORE_WINDOW_NAME,WindowAnimationType.ScaleFromCenter,()=>
                         {
                             MoreGameBtn.gameObject.SetActive(false);
                         },null,()=>
@@ -229,15 +229,15 @@ public class HomeSceneScript : SceneBaseScript
             BAT.ShakeScale
             );
         
-        Singleton<AudioManager>.Instance.PlaySound(C.VO_LOGO, AudioManager.SoundType.VoiceOver, false);
+        AudioManager.Instance.PlaySound(C.VO_LOGO, AudioManager.SoundType.VoiceOver, false);
         Debug.Log("HOMETIMES: " + HOME_TIMES);
         // The rating prompt opens on every third home visit until the user taps OK. The counter is
         // reset either way.
         if (HOME_TIMES>=C.HOME_TIMES_BEFORE_RATEUS && PlayerPrefs.GetInt(C.HasRated, 0) != 1)
         {
-            Singleton<CoroutineManager>.Instance.DoActionWithDelay(() =>
+            CoroutineManager.Instance.DoActionWithDelay(() =>
                 {
-                    RateUsWindow window = Singleton<PopWindowMgr>.Instance.Open<RateUsWindow>(C.RATEUS_WINDOW_NAME,
+                    RateUsWindow window = PopWindowMgr.Instance.Open<RateUsWindow>(C.RATEUS_WINDOW_NAME,
                         WindowAnimationType.ScaleFromCenter,
                         () =>
                         {
@@ -267,7 +267,7 @@ public class HomeSceneScript : SceneBaseScript
         storeIconHeight = -_cameraBottomHeight + 1.54f;
         StoreBtn.transform.SetPosY(storeIconHeight);
 
-        Singleton<AudioManager>.Instance.PlaySound(C.HOME_BGM,AudioManager.SoundType.BackgroundMusic,true);
+        AudioManager.Instance.PlaySound(C.HOME_BGM,AudioManager.SoundType.BackgroundMusic,true);
     }
 
 	protected override string GetSceneName ()

@@ -84,14 +84,14 @@ public class ImagePickerUtils : Singleton<ImagePickerUtils>
             File.WriteAllBytes(imgPngPath, texture.EncodeToPNG());
             // Scene data is stored before LoadScene so the edit scene can read it when it starts.
             // Back returns to the scene that was open before.
-            Singleton<GameMgr>.Instance.SetSceneData(C.PHOTO_EDIT_SCENE, new SceneData
+            GameMgr.Instance.SetSceneData(C.PHOTO_EDIT_SCENE, new SceneData
             {
                 ContentType = ContentType.Texture,
                 SceneTitle = "Edit",
-                BackSceneName = Singleton<GameMgr>.Instance.PreviousSceneName,
+                BackSceneName = GameMgr.Instance.PreviousSceneName,
                 SceneContent = imgPngPath
             });
-            Singleton<GameMgr>.Instance.LoadScene(C.PHOTO_EDIT_SCENE);
+            GameMgr.Instance.LoadScene(C.PHOTO_EDIT_SCENE);
         }
         catch (Exception e)
         {

@@ -28,7 +28,7 @@ public class LabelScript : UGUIBehaviour
 		var delay = duration * .75f;
 		Button.onClick.AddListener (() => {
 			Freeze ();
-			Singleton<AudioManager>.Instance.PlaySound (C.GROOT_CLICK_SOUND_NAME);
+			AudioManager.Instance.PlaySound (C.GROOT_CLICK_SOUND_NAME);
 			if (ToUp) {
 				// Input stays frozen until the tween completes. ToUp flips only in OnComplete, so
 				// action receives the state before the move.
@@ -65,7 +65,7 @@ public class LabelScript : UGUIBehaviour
 	}
 
 	public void SwitchShow(){
-		Singleton<AudioManager>.Instance.PlaySound (C.GROOT_CLICK_SOUND_NAME);
+		AudioManager.Instance.PlaySound (C.GROOT_CLICK_SOUND_NAME);
 		Button.onClick.Invoke ();
 	}
 

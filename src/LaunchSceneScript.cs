@@ -18,12 +18,12 @@ public class LaunchSceneScript : SceneBaseScript {
 		// The first launch always goes to home. Later launches go to the scene that the caller put
 		// in SCENE_NAME.
 		if (isFirst) {
-            Singleton<GameMgr>.Instance.LoadSceneAsync(C.HOME_SCENE_NAME, C.LAUNCH_SCENE_NAME, DELAY_TIME);
+            GameMgr.Instance.LoadSceneAsync(C.HOME_SCENE_NAME, C.LAUNCH_SCENE_NAME, DELAY_TIME);
             isFirst = false;    
         }
         else
         {
-            Singleton<GameMgr>.Instance.LoadSceneAsync(SCENE_NAME, C.LAUNCH_SCENE_NAME, DELAY_TIME);
+            GameMgr.Instance.LoadSceneAsync(SCENE_NAME, C.LAUNCH_SCENE_NAME, DELAY_TIME);
         }
 	}
 	

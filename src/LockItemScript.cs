@@ -54,7 +54,7 @@ public class LockItemScript : UGUIBehaviour
 	/// Opens a network alert. Subclasses may replace this.
 	/// </summary>
 	protected virtual void OnNetUnavailable(){
-		AlertWindow window = Singleton<PopWindowMgr>.Instance.Open <AlertWindow>(
+		AlertWindow window = PopWindowMgr.Instance.Open <AlertWindow>(
 			C.ALERT_WINDOW_NAME,
 			WindowAnimationType.ScaleFromCenter);
 		window.SetText ("Please check your network!");

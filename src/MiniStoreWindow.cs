@@ -37,13 +37,13 @@ public class MiniStoreWindow : StoreWindow
         // The window's own Button, e.g. its background, closes the popup on tap.
         GetComponent<Button>().onClick.AddListener(() =>
                                                        {
-                                                           Singleton<AudioManager>.Instance.PlaySound(C.BTN_FUNCTION_CLICK);
+                                                           AudioManager.Instance.PlaySound(C.BTN_FUNCTION_CLICK);
                                                            Close();
                                                        });
 
         fullPack.AddOnClickAction(() =>
                                 {
-                                    Singleton<AudioManager>.Instance.PlaySound(C.BTN_FUNCTION_CLICK);
+                                    AudioManager.Instance.PlaySound(C.BTN_FUNCTION_CLICK);
 
                                     if (!PluginManager.netAvailable)
                                     {
@@ -56,7 +56,7 @@ public class MiniStoreWindow : StoreWindow
                                 });
         givenPack.AddOnClickAction(() =>
                                     {
-                                        Singleton<AudioManager>.Instance.PlaySound(C.BTN_FUNCTION_CLICK);
+                                        AudioManager.Instance.PlaySound(C.BTN_FUNCTION_CLICK);
 
                                         if (!PluginManager.netAvailable)
                                         {
@@ -71,12 +71,12 @@ public class MiniStoreWindow : StoreWindow
         StoreBtn.AddOnClickAction(() =>
         {
             // The full store is opened before this popup closes.
-            Singleton<PopWindowMgr>.Instance.Open<FullStoreWindow>(C.STORE_WINDOW_NAME, WindowAnimationType.ScaleFromCenter, null, null, null, true);
+            PopWindowMgr.Instance.Open<FullStoreWindow>(C.STORE_WINDOW_NAME, WindowAnimationType.ScaleFromCenter, null, null, null, true);
             Close();
         });
         GetItFreeBtn.AddOnClickAction(() =>
                                         {
-                                            Singleton<AudioManager>.Instance.PlaySound(C.BTN_FUNCTION_CLICK);
+                                            AudioManager.Instance.PlaySound(C.BTN_FUNCTION_CLICK);
 
                                             if (!PluginManager.netAvailable)
                                             {
@@ -140,7 +140,7 @@ public class MiniStoreWindow : StoreWindow
 
     protected override void OnOpened()
     {
-        Singleton<AudioManager>.Instance.PlaySound(C.POP_SHOP_AUDIO_OPEN);
+        AudioManager.Instance.PlaySound(C.POP_SHOP_AUDIO_OPEN);
         var seq = DOTween.Sequence();
 
         // givenPack, then StoreBtn, 0.3 s each.
@@ -149,12 +149,12 @@ public class MiniStoreWindow : StoreWindow
 
     protected override void OnClosed()
     {
-        Singleton<AudioManager>.Instance.PlaySound(C.POP_SHOP_AUDIO_CLOSE);
+        AudioManager.Instance.PlaySound(C.POP_SHOP_AUDIO_CLOSE);
     }
 
     protected virtual void OnNetUnavailable()
     {
-        AlertWindow window = Singleton<PopWindowMgr>.Instance.Open<AlertWindow>(C.ALERT_WINDOW_NAME);
+        AlertWindow window = PopWindowMgr.Instance.Open<AlertWindow>(C.ALERT_WINDOW_NAME);
         window.SetText("Please check your network!");
     }
 }

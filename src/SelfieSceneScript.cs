@@ -20,7 +20,7 @@ public class SelfieSceneScript : FilterCameraSceneScript
                 Rect rect;
                 // Story mode captures only the camera area; otherwise the whole screen is
                 // captured.
-                if (Singleton<StoryManager>.Instance.CurrentMode == ViewMode.TakePhotoForStory)
+                if (StoryManager.Instance.CurrentMode == ViewMode.TakePhotoForStory)
                 {
                     rect = webCamTextureScene.areaRect;
                 }
@@ -28,7 +28,7 @@ public class SelfieSceneScript : FilterCameraSceneScript
                 {
                     rect = new Rect(0, 0, Screen.width , Screen.height);
                 }
-                Singleton<AudioManager>.Instance.PlaySound(C.AUDIO_BUTTON_CAMERA, AudioManager.SoundType.SFX, false);
+                AudioManager.Instance.PlaySound(C.AUDIO_BUTTON_CAMERA, AudioManager.SoundType.SFX, false);
                 Kacha.gameObject.SetActive(true);
 
                 var grabFace = Camera.main.GetComponent<GrabFaceScript>();
@@ -46,29 +46,29 @@ public class SelfieSceneScript : FilterCameraSceneScript
 
                     File.WriteAllBytes(path, bytes);
 
-                    Log.d("CurrentMode:" + Singleton<StoryManager>.Instance.CurrentMode);
-                    if (Singleton<StoryManager>.Instance.CurrentMode == ViewMode.TakePhotoForStory)
+                    Log.d("CurrentMode:" + StoryManager.Instance.CurrentMode);
+                    if (StoryManager.Instance.CurrentMode == ViewMode.TakePhotoForStory)
                     {
-                        Singleton<StoryManager>.Instance.SetStoryPageFace(new FaceComicData()
+                        StoryManager.Instance.SetStoryPageFace(new FaceComicData()
                         {
                             faceTextureName = path,
                             landmarkPoints = null,
                         });
                         // Kacha stays visible while the comic scene loads.
-                        Singleton<GameMgr>.Instance.LoadSceneAsync(C.COMIC_SCENE_NAME, C.SELFIE_SCENE_NAME, 0.0f);
+                        GameMgr.Instance.LoadSceneAsync(C.COMIC_SCENE_NAME, C.SELFIE_SCENE_NAME, 0.0f);
                     }
                     else
                     {
                         Kacha.gameObject.SetActive(false);
 
-                        Singleton<GameMgr>.Instance.SetSceneData(C.PHOTO_EDIT_SCENE, new SceneData()
+                        GameMgr.Instance.SetSceneData(C.PHOTO_EDIT_SCENE, new SceneData()
                         {
                             ContentType = ContentType.Texture,
                             SceneTitle = "Edit",
-                            BackSceneName = Singleton<GameMgr>.Instance.PreviousSceneName,
+                            BackSceneName = GameMgr.Instance.PreviousSceneName,
                             SceneContent = path
                         });
-                        Singleton<GameMgr>.Instance.LoadScene(C.PHOTO_EDIT_SCENE);
+                        GameMgr.Instance.LoadScene(C.PHOTO_EDIT_SCENE);
                     }
                     
                 };
@@ -79,19 +79,19 @@ public class SelfieSceneScript : FilterCameraSceneScript
             });
 
             CloseFilter.RemoveAllAndAddOnClickAction(()=>{
-                Singleton<AudioManager>.Instance.PlaySound(C.BTN_FUNCTION_CLICK, AudioManager.SoundType.SFX, false);
-                Singleton<FilterManager>.Instance.CloseFilter();
+                AudioManager.Instance.PlaySound(C.BTN_FUNCTION_CLICK, AudioManager.SoundType.SFX, false);
+                FilterManager.Instance.CloseFilter();
             });
 
             // Hidden in story mode, but the listener is still added below.
-            if (Singleton<StoryManager>.Instance.CurrentMode == ViewMode.TakePhotoForStory)
+            if (StoryManager.Instance.CurrentMode == ViewMode.TakePhotoForStory)
             {
                 AlbumBtn.gameObject.SetActive(false);
             }
             AlbumBtn.AddOnClickAction(() =>
             {
-                Singleton<AudioManager>.Instance.PlaySound(C.BTN_FUNCTION_CLICK, AudioManager.SoundType.SFX, false);
-                Singleton<ImagePickerUtils>.Instance.PickOneImage();
+                AudioManager.Instance.PlaySound(C.BTN_FUNCTION_CLICK, AudioManager.SoundType.SFX, false);
+                ImagePickerUtils.Instance.PickOneImage();
             });
 
             if (PluginManager.Instance.IsAdRemovedByIAP)
@@ -107,19 +107,19 @@ public class SelfieSceneScript : FilterCameraSceneScript
             TakePhotoBtn.GetComponent<RectTransform>().sizeDelta = m_CellSize * 1.35f;
         };
         base.Start();
-        if (Singleton<StoryManager>.Instance.CurrentMode == ViewMode.TakePhotoForStory)
+        if (StoryManager.Instance.CurrentMode == ViewMode.TakePhotoForStory)
         {
             // Replaces the base back action: an empty face name goes back to the story page, then
             // the comic scene loads.
             BackBtn.RemoveAllAndAddOnClickAction(() =>
             {
-                Singleton<AudioManager>.Instance.PlaySound(C.BTN_BACK, AudioManager.SoundType.SFX, false);
-                Singleton<StoryManager>.Instance.SetStoryPageFace(new FaceComicData()
+                AudioManager.Instance.PlaySound(C.BTN_BACK, AudioManager.SoundType.SFX, false);
+                StoryManager.Instance.SetStoryPageFace(new FaceComicData()
                 {
                     faceTextureName = string.Empty,
                     landmarkPoints = null,
                 });
-                Singleton<GameMgr>.Instance.LoadSceneAsync(C.COMIC_SCENE_NAME, C.SELFIE_SCENE_NAME, 0.0f);
+                GameMgr.Instance.LoadSceneAsync(C.COMIC_SCENE_NAME, C.SELFIE_SCENE_NAME, 0.0f);
             });
             UGUIUtils.UnlockScreen();
         }

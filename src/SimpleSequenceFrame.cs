@@ -132,7 +132,7 @@ public class SimpleSequenceFrame : MonoBehaviour {
             isStop = false;
             isPause = false;
             playCount++;
-            Singleton<CoroutineManager>.Instance.DoAction(RenderAnimation());
+            CoroutineManager.Instance.DoAction(RenderAnimation());
         }
         else
         {

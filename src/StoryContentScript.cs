@@ -62,7 +62,7 @@ public class StoryContentScript : UGUIBehaviour
     {
         if (StoryManager.Instance.CurrentStory != null)
         {
-            Singleton<CoroutineManager>.Instance.DoAction(new List<Action>
+            CoroutineManager.Instance.DoAction(new List<Action>
                 {
                     () =>
                     {

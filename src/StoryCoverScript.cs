@@ -39,7 +39,7 @@ public class StoryCoverScript : LockItemScript
         button = GetComponent<Button>();
         button.onClick.AddListener(() =>
         {
-            Singleton<AudioManager>.Instance.PlaySound(C.BTN_FUNCTION_CLICK, AudioManager.SoundType.SFX, false);
+            AudioManager.Instance.PlaySound(C.BTN_FUNCTION_CLICK, AudioManager.SoundType.SFX, false);
             // Blocks further taps for 2 seconds so one tap cannot trigger the action twice.
             UGUIUtils.LockScreenWithAutoUnlock(2f);
             if (IsLocked)
@@ -50,7 +50,7 @@ public class StoryCoverScript : LockItemScript
                     OnNetUnavailable();
                     return;
                 }
-                var locker = Singleton<PopWindowMgr>.Instance.Open<MiniStoreWindow>(C.MINISTORE_WINDOW_NAME);
+                var locker = PopWindowMgr.Instance.Open<MiniStoreWindow>(C.MINISTORE_WINDOW_NAME);
                 locker.LoadPack("comics");
                 CurrentClickedItemType = ItemType.eComic;
                 // Records which item opened the store so the purchase result can be applied to it.
@@ -59,7 +59,7 @@ public class StoryCoverScript : LockItemScript
             }
             else
             {
-                Singleton<CoroutineManager>.Instance.DoAction(CoroutineRunner.ActionAfterDelay(() =>
+                CoroutineManager.Instance.DoAction(CoroutineRunner.ActionAfterDelay(() =>
                 {
                     StoryManager.Instance.EditStory(storyData.StoryName);
                 }, 1f));

@@ -154,11 +154,11 @@ public class StoryItemScript : UGUIBehaviour
     {
         EditButton.AddOnClickActionNoDefaultSound(() =>
         {
-            Singleton<AudioManager>.Instance.PlaySound(C.MAGIC_WAND, AudioManager.SoundType.SFX, false);
+            AudioManager.Instance.PlaySound(C.MAGIC_WAND, AudioManager.SoundType.SFX, false);
         });
         FaceButton.RemoveAllAndAddOnClickAction(() =>
         {
-            Singleton<AudioManager>.Instance.PlaySound(C.MAGIC_WAND, AudioManager.SoundType.SFX, false);
+            AudioManager.Instance.PlaySound(C.MAGIC_WAND, AudioManager.SoundType.SFX, false);
         });
         var contentPath = contentImagePath;
         switch (viewType)
@@ -184,12 +184,12 @@ public class StoryItemScript : UGUIBehaviour
                 SetPageWork(contentEdit);
                 EditButton.AddOnClickActionNoDefaultSound(() =>
                 {
-                    Singleton<AudioManager>.Instance.PlaySound(C.MAGIC_WAND, AudioManager.SoundType.SFX, false);
+                    AudioManager.Instance.PlaySound(C.MAGIC_WAND, AudioManager.SoundType.SFX, false);
                     TakePhotoForFaceMask();
                 });
                 FaceButton.RemoveAllAndAddOnClickAction(() =>
                 {
-                    Singleton<AudioManager>.Instance.PlaySound(C.MAGIC_WAND, AudioManager.SoundType.SFX, false);
+                    AudioManager.Instance.PlaySound(C.MAGIC_WAND, AudioManager.SoundType.SFX, false);
                     TakePhotoForFaceMask();
                 });
 
@@ -250,7 +250,7 @@ public class StoryItemScript : UGUIBehaviour
             FaceImage.SetTexture(faceTexture);
             ControlPanel.Instance.SelectOne(null);
             PlayParticle(FaceImage.transform);
-            Singleton<AudioManager>.Instance.PlaySound(C.SFX_MAGIC_SPELL, AudioManager.SoundType.SFX, false);
+            AudioManager.Instance.PlaySound(C.SFX_MAGIC_SPELL, AudioManager.SoundType.SFX, false);
             Debug.Log(storyPage.GetSize() + "    " + storyPage.GetPosition() + "   " + storyPage.GetEuler() + "    <-----");
             // A saved user placement takes priority; otherwise the face is drawn 15% larger than
             // FaceRect, centred on it.
@@ -300,7 +300,7 @@ public class StoryItemScript : UGUIBehaviour
 
                 CoroutineManager.Instance.DoActionWithDelay(() =>
                 {
-                    Singleton<GameMgr>.Instance.LoadSceneAsync(C.SELFIE_SCENE_NAME, C.COMIC_SCENE_NAME, 0);
+                    GameMgr.Instance.LoadSceneAsync(C.SELFIE_SCENE_NAME, C.COMIC_SCENE_NAME, 0);
                 }, 1f);
             }
             // The callback is cleared after one answer, whether granted or not.

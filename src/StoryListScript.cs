@@ -16,14 +16,14 @@ public class StoryListScript : UGUIBehaviour
 	{
 		// Builds the cover items only after this wait condition passes, so the list is filled once
 		// rather than on every frame.
-		Singleton<CoroutineManager>.Instance.DoAction (CoroutineRunner.WaitBeforeAction (
+		CoroutineManager.Instance.DoAction (CoroutineRunner.WaitBeforeAction (
 			() => {
-				return Singleton<StoryManager>.Instance.Stories.Count != Singleton<StoryManager>.Instance.StoryInfos.Count;
+				return StoryManager.Instance.Stories.Count != StoryManager.Instance.StoryInfos.Count;
 			}, () => {
-				itemCount = Singleton<StoryManager>.Instance.Stories.Count;
+				itemCount = StoryManager.Instance.Stories.Count;
 				gridGroup = GetComponent<GridLayoutGroup> ();
 				for (int i = 0; i < itemCount; i++) {
-					StoryData sd = Singleton<StoryManager>.Instance.Stories [i];
+					StoryData sd = StoryManager.Instance.Stories [i];
 					// Each cover is parented to this grid. Its position is reset because the
 					// GridLayoutGroup places it.
 					StoryCoverScript item = StoryItemPrefab.Add<StoryCoverScript> (transform);

@@ -35,7 +35,7 @@ public static class UGUIUtils
     public static void LockScreenWithAutoUnlock(float seconds)
     {
         LockScreen();
-        Singleton<CoroutineManager>.Instance.DoActionWithDelay(UnlockScreen, seconds);
+        CoroutineManager.Instance.DoActionWithDelay(UnlockScreen, seconds);
     }
 
     /// <summary>

@@ -35,8 +35,8 @@ public class VideoSceneScript : FilterCameraSceneScript {
                                 {
                                     TakePhotoBtn.AddOnClickAction(OnClickRecordBtn);
                                     CloseFilter.RemoveAllAndAddOnClickAction(() => { 
-                                                                                      Singleton<AudioManager>.Instance.PlaySound(C.BTN_FUNCTION_CLICK);
-                                                                                      Singleton<FilterManager>.Instance.CloseFilter();
+                                                                                      AudioManager.Instance.PlaySound(C.BTN_FUNCTION_CLICK);
+                                                                                      FilterManager.Instance.CloseFilter();
                                                                                     });
                                     // With ads removed, both buttons sit 200 units lower (y -877
                                     // instead of -677).
@@ -63,7 +63,7 @@ public class VideoSceneScript : FilterCameraSceneScript {
     /// </summary>
     private void OnClickRecordBtn()
     {
-        AudioClip startRecordAudioClip = Singleton<AudioManager>.Instance.PlaySound(C.SFX_RECORD_START);
+        AudioClip startRecordAudioClip = AudioManager.Instance.PlaySound(C.SFX_RECORD_START);
         CloseFilter.RemoveAllAndAddOnClickAction(() =>
                                                     {
                                                         m_IsStopped = true;
@@ -89,10 +89,10 @@ public class VideoSceneScript : FilterCameraSceneScript {
                                         OnStopRecord(true);
                                         TakePhotoBtn.AddOnClickAction(OnClickRecordBtn);
                                     });
-        Singleton<AudioManager>.Instance.Replay(AudioManager.SoundType.BackgroundMusic);
+        AudioManager.Instance.Replay(AudioManager.SoundType.BackgroundMusic);
         // Capture begins only after the start sound has played for its full length, at half the
         // configured width and height, unless the recording was stopped by then.
-        Singleton<CoroutineManager>.Instance.DoActionWithDelay(() =>
+        CoroutineManager.Instance.DoActionWithDelay(() =>
                                                                     {
                                                                         if (m_IsStopped) return;
                                                                         video_full_path = C.GetVideoFilePath();
@@ -127,16 +127,16 @@ public class VideoSceneScript : FilterCameraSceneScript {
     {
         if (isSave)
         {
-            Singleton<AudioManager>.Instance.PlaySound(C.SFX_RECORD_STOP);
+            AudioManager.Instance.PlaySound(C.SFX_RECORD_STOP);
         }
         else
         {
-            Singleton<AudioManager>.Instance.PlaySound(C.BTN_CANCEL);
+            AudioManager.Instance.PlaySound(C.BTN_CANCEL);
         }
         CloseFilter.GetComponent<AdvancedButton>().sprite = SpriteManager.GetSprite("Filter_Close");
         CloseFilter.RemoveAllAndAddOnClickAction(() => { 
-                                                          Singleton<AudioManager>.Instance.PlaySound(C.BTN_FUNCTION_CLICK);
-                                                          Singleton<FilterManager>.Instance.CloseFilter();
+                                                          AudioManager.Instance.PlaySound(C.BTN_FUNCTION_CLICK);
+                                                          FilterManager.Instance.CloseFilter();
                                                         });
         BottomPanelBG.color = Color.white;
         FilterPart.gameObject.SetActive(true);
@@ -151,14 +151,14 @@ public class VideoSceneScript : FilterCameraSceneScript {
         m_VideoPath = path;
         // The save-and-share screen opens 2 seconds after StopCapturing, on a timer rather than a
         // capture callback.
-        Singleton<CoroutineManager>.Instance.DoActionWithDelay(OnVideoSaveFinished,delay:2);
+        CoroutineManager.Instance.DoActionWithDelay(OnVideoSaveFinished,delay:2);
     }
 
     private void OnVideoSaveFinished()
     {
         if (m_IsSaveVideo)
         {
-            Singleton<GameMgr>.Instance.SetSceneData(C.SAVE_AND_SHARE_SCENE, new SceneData
+            GameMgr.Instance.SetSceneData(C.SAVE_AND_SHARE_SCENE, new SceneData
             {
                 SceneTitle = "Save",
                 BackSceneName = C.VIDEO_SCENE_NAME,
@@ -166,7 +166,7 @@ public class VideoSceneScript : FilterCameraSceneScript {
                 SceneContent = m_VideoPath,
                 ContentType = ContentType.Video
             });
-            Singleton<GameMgr>.Instance.LoadScene(C.SAVE_AND_SHARE_SCENE);
+            GameMgr.Instance.LoadScene(C.SAVE_AND_SHARE_SCENE);
         }
     }
 
@@ -207,7 +207,7 @@ public class VideoSceneScript : FilterCameraSceneScript {
     {
         base.OnDestroy();
         // Background music goes back to full volume when leaving the scene.
-        Singleton<AudioManager>.Instance.SetAudioSourceVolume(1, AudioManager.SoundType.BackgroundMusic);
+        AudioManager.Instance.SetAudioSourceVolume(1, AudioManager.SoundType.BackgroundMusic);
     }
 
     protected override string GetSceneName()
