@@ -59,7 +59,7 @@ public class AdvancedButton : Image
                     // play animation
                     float duration = 0.5f;
                     // Shake runs 0.5 seconds; the action waits at least that long.
-                    rectTransform.DOShakeScale(0.5f, 0.2f);
+                    rectTransform.DOShakeScale(duration, 0.2f);
                     // play vo
                     if (actionInfo != null)
                     {
@@ -69,11 +69,7 @@ public class AdvancedButton : Image
                         // This writes the longer delay back into actionInfo, so it stays raised
                         // for later clicks.
                         actionInfo.delayTime = Mathf.Max(duration, actionInfo.delayTime);
-                        Action unfreezeBtn = () =>
-                        {
-                            UnfreezeBtn();
-                        };
-                        actionInfo.Invoke(unfreezeBtn);
+                        actionInfo.Invoke(UnfreezeBtn);
                     }
                 });
                 break;

@@ -236,8 +236,7 @@ public class AudioManager:Singleton<AudioManager>
         {
             string fullPath = GeneralUtils.getFilePath(path, false, "nexa");
             byte[] buf = File.ReadAllBytes(fullPath);
-            var clip = CreateAudioClipFromBytes(buf, Path.GetFileName(fullPath));
-            return clip;
+            return CreateAudioClipFromBytes(buf, Path.GetFileName(fullPath));
         }
         catch (Exception e)
         {

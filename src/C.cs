@@ -118,8 +118,7 @@ public class C
 
     public static string GetStoryTexPath(string storyName, string imgName)
     {
-        string path = PathCombine(STORY_TEXTURE_ROOT, imgName);
-        return path;
+        return PathCombine(STORY_TEXTURE_ROOT, imgName);
     }
     #endregion
 

@@ -58,7 +58,7 @@ public class FilterIconScript : LockItemScript
                     return;
                 }
                 var win =
-                    PopWindowMgr.Instance.Open<MiniStoreWindow>(C.MINISTORE_WINDOW_NAME) as MiniStoreWindow;
+                    PopWindowMgr.Instance.Open<MiniStoreWindow>(C.MINISTORE_WINDOW_NAME);
                 win.LoadPack("filters");
                 
                 // Records the item that opened the store.

@@ -62,8 +62,6 @@ public class FilterManager : Singleton<FilterManager>
         }
 
         // Each asset load is a separate action handed to the CoroutineManager.
-        var cm = CoroutineManager.Instance;
-
         var actions = new List<System.Action>();
 
         actions.Add(() =>
@@ -102,7 +100,7 @@ public class FilterManager : Singleton<FilterManager>
             OnChangeParticle(particlePrefab);
         });
 
-        cm.DoAction(actions);
+        CoroutineManager.Instance.DoAction(actions);
     }
 
     public void PlayParticle(Transform parent)

@@ -16,7 +16,7 @@ public class GlobalTouch : Image, IPointerClickHandler, IPointerDownHandler, IDr
     /// Pinch distance changes are in pixels and scaled to 1/100, so a 50 pixel spread reports a
     /// zoom of 0.5.
     /// </summary>
-    private const float pinchRatio = 1 / (float)100;
+    private const float pinchRatio = 1 / 100f;
     //distance threshold for the beginning of a pinch gesture
     private const float minPinchDistance = 0;
 

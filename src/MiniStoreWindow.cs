@@ -86,7 +86,7 @@ public class MiniStoreWindow : StoreWindow
 
                                             // Shows a rewarded ad, or a cross-promotion when none
                                             // is ready. The popup closes either way.
-                                            bool isRewardVideoReady = PluginManager.Instance.ShowRewardAdOrShowCrossIfRewardNotReady();
+                                            PluginManager.Instance.ShowRewardAdOrShowCrossIfRewardNotReady();
                                             Close();
                                         });
 

@@ -59,7 +59,7 @@ public class PhotoEditSceneScript : SceneBaseScript
             stickerPageScripts = GameObject.FindObjectsOfType<StickerPageScript>().OrderBy(t => t.name).ToArray();
         }
 
-        PhotoResult = TextureUtils.LoadFromPath((string)m_SceneData.SceneContent);
+        PhotoResult = TextureUtils.LoadFromPath(m_SceneData.SceneContent);
         PhotoView.texture = PhotoResult;
 
         // Photo fills screen height and keeps its aspect, capped at screen width. Example:
@@ -130,7 +130,6 @@ public class PhotoEditSceneScript : SceneBaseScript
     {
         AudioManager.Instance.PlaySound(C.BTN_FUNCTION_CLICK, AudioManager.SoundType.SFX, false);
         var texname = C.GetTextureName(C.TEX_KEY_PHOTO_WITH_STICKER);
-        var cor = CoroutineManager.Instance;
         // Steps run one by one so the edit frame and panels are hidden before the screenshot is
         // taken, and the scene changes only after capture.
         List<System.Action> actions = new List<Action>()
@@ -166,7 +165,7 @@ public class PhotoEditSceneScript : SceneBaseScript
                GameMgr.Instance.LoadScene(C.SAVE_AND_SHARE_SCENE);
            }
        };
-        cor.DoAction(CoroutineRunner.ActionOneByOne(actions));
+        CoroutineManager.Instance.DoAction(CoroutineRunner.ActionOneByOne(actions));
     }
 
     private void OnBackToSelfieScene()

@@ -4,7 +4,4 @@
 /// </summary>
 public class PopupBaseScript : UGUIBehaviour
 {
-    public PopupBaseScript()
-    {
-    }
 }

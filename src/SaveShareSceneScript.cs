@@ -82,7 +82,7 @@ public class SaveShareSceneScript : SceneBaseScript
 				}
 
 				PhotoView.gameObject.SetActive(true);
-				PhotoView.texture = TextureUtils.LoadFromPath((string)m_SceneData.SceneContent);
+				PhotoView.texture = TextureUtils.LoadFromPath(m_SceneData.SceneContent);
 
 				width = PhotoView.texture.width * height / PhotoView.texture.height;
 				PhotoView.rectTransform.sizeDelta = new Vector2(width, height);
@@ -94,7 +94,7 @@ public class SaveShareSceneScript : SceneBaseScript
 					GameMgr.Instance.LoadScene(C.VIDEO_SCENE_NAME);
 				});
 				VideoView.gameObject.SetActive(true);
-				PlayVideo((string)m_SceneData.SceneContent);
+				PlayVideo(m_SceneData.SceneContent);
 				break;
 		}
 
@@ -115,9 +115,9 @@ public class SaveShareSceneScript : SceneBaseScript
 							}
 							break;
 						case ContentType.Video:
-							if (!string.IsNullOrEmpty((string)m_SceneData.SceneContent))
+							if (!string.IsNullOrEmpty(m_SceneData.SceneContent))
 							{
-								PluginManager.Instance.sharePlugin.SaveVideo((string)m_SceneData.SceneContent, C.PROJECT_NAME);
+								PluginManager.Instance.sharePlugin.SaveVideo(m_SceneData.SceneContent, C.PROJECT_NAME);
 							}
 							break;
 					}
@@ -139,7 +139,7 @@ public class SaveShareSceneScript : SceneBaseScript
 				if (isOk)
 				{
 					lSubject = "Check out my summer party look !";
-					contentPath = (string)m_SceneData.SceneContent;
+					contentPath = m_SceneData.SceneContent;
 					lMsg = "Hey, my friend. I just took a selfie with the new & hot app, Summer Party Makeup - Selfie Lense Camera  from @Example Studio. I love it! What do you think?";
 					PluginManager.Instance.OnShareDidFailed -= m_OnShareFailed;
 					PluginManager.Instance.OnShareDidSuccessed -= m_OnShareSucceed;
@@ -157,7 +157,7 @@ public class SaveShareSceneScript : SceneBaseScript
 		MailButton.AddOnClickAction(this.OnEmailBtn);
 		PluginManager.Instance.OnImageSaveFailed += OnImageSaveFailed;
 		PluginManager.Instance.OnImageSaveSuccessed += OnImageSaveSucceed;
-		Plugin_Ext.PluginManager.Instance.sharePlugin.SetGameObjectNameForVideo(gameObject.transform.gameObject.name);
+		Plugin_Ext.PluginManager.Instance.sharePlugin.SetGameObjectNameForVideo(gameObject.name);
 	}
 
 	private void OnEmailBtn()
@@ -187,12 +187,12 @@ public class SaveShareSceneScript : SceneBaseScript
 #if UNITY_IOS
 			if (Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.Android)
 			{
-				Plugin_Ext.PluginManager.Instance.sharePlugin.ShareVideoToEmail(this.lSubject, this.lMsg, (string)m_SceneData.SceneContent);
+				Plugin_Ext.PluginManager.Instance.sharePlugin.ShareVideoToEmail(this.lSubject, this.lMsg, m_SceneData.SceneContent);
 			}
 #elif UNITY_ANDROID
 			if (Application.platform == RuntimePlatform.Android)
 			{
-				Plugin_Ext.PluginManager.Instance.sharePlugin.ShareVideoToEmail(this.lSubject, this.lMsg, (string)m_SceneData.SceneContent);
+				Plugin_Ext.PluginManager.Instance.sharePlugin.ShareVideoToEmail(this.lSubject, this.lMsg, m_SceneData.SceneContent);
 			}
 #endif
 		}
@@ -223,12 +223,12 @@ public class SaveShareSceneScript : SceneBaseScript
 #if UNITY_IOS
 			if (Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.Android)
 			{
-				Plugin_Ext.PluginManager.Instance.sharePlugin.ShareVideoToMessage(this.lMsg, (string)m_SceneData.SceneContent);
+				Plugin_Ext.PluginManager.Instance.sharePlugin.ShareVideoToMessage(this.lMsg, m_SceneData.SceneContent);
 			}
 #elif UNITY_ANDROID
 			if (Application.platform == RuntimePlatform.Android)
 			{
-				Plugin_Ext.PluginManager.Instance.sharePlugin.ShareVideoToMessage(this.lMsg, (string)m_SceneData.SceneContent);
+				Plugin_Ext.PluginManager.Instance.sharePlugin.ShareVideoToMessage(this.lMsg, m_SceneData.SceneContent);
 			}
 #endif
 		}

@@ -77,7 +77,7 @@ public class SimpleSequenceFrame : MonoBehaviour {
             }
         }
         // Seconds per frame; e.g. duration 2 over 10 frames gives 0.2 s.
-        interval = (float)_sfInfo.duration / (float)_sfInfo.totalframe;
+        interval = (float)_sfInfo.duration / _sfInfo.totalframe;
         rects = new Rect[_sfInfo.totalframe];
         uvs = new List<List<Vector2>>();
         for (int i = 0; i < rects.Length; i++)
@@ -97,8 +97,8 @@ public class SimpleSequenceFrame : MonoBehaviour {
                 vertical = i % _sfInfo.numY;
                 horizontal = i / _sfInfo.numY;
             }
-            var horizontalSize = 1f / (float)_sfInfo.numX;
-            var verticalSize = 1f / (float)_sfInfo.numY;
+            var horizontalSize = 1f / _sfInfo.numX;
+            var verticalSize = 1f / _sfInfo.numY;
             rects[i] = new Rect(horizontal * horizontalSize, vertical * verticalSize, horizontalSize, verticalSize);
             // UV cell corners in the order (min,min), (max,max), (max,min), (min,max), which must
             // match the mesh's vertex order. E.g. numX 4, numY 2 gives cells 0.25 by 0.5.

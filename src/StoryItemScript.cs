@@ -315,7 +315,7 @@ public class StoryItemScript : UGUIBehaviour
     public void PlayParticle(Transform parent)
     {
         var template = Resources.Load<GameObject>("Prefabs/Particles/UnlockEffect");
-        var effect = Instantiate(template) as GameObject;
+        var effect = Instantiate(template);
         effect.transform.SetParent(parent, false);
         effect.transform.localScale = Vector3.one * 3;
         effect.transform.localPosition = Vector3.zero;

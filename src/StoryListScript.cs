@@ -54,7 +54,7 @@ public class StoryListScript : UGUIBehaviour
 				gridGroup.cellSize = cellSize;
 				// The row count is rounded up so a partial last row counts. For example, 5 items in
 				// 2 columns gives 3 + 0.15 rows of height.
-				float height = ((float)((itemCount + gridGroup.constraintCount - 1) / gridGroup.constraintCount) + 0.15f) * (itemHeight + gridGroup.spacing.y);
+				float height = ((itemCount + gridGroup.constraintCount - 1) / gridGroup.constraintCount + 0.15f) * (itemHeight + gridGroup.spacing.y);
 				rectTransform.sizeDelta = new Vector2 (0, height);
                 Log.d(" cell size:" + gridGroup.cellSize + "\nscreen size:" + Screen.width + " " + Screen.height);
 			}

@@ -12,11 +12,10 @@ public class TextureUtils
 			return new Texture2D(2, 2) { name = "Error_" + Guid.NewGuid() };
 		}
 
-		var filePath = path;
 		// A missing file throws here. Unlike LoadFromStreamingPath, this method catches nothing.
-		byte[] bytes = File.ReadAllBytes(filePath);
+		byte[] bytes = File.ReadAllBytes(path);
 		var texture2D = LoadFromBytes(bytes);
-		texture2D.name = Path.GetFileName(filePath);
+		texture2D.name = Path.GetFileName(path);
 
 		return texture2D;
 	}
@@ -35,7 +34,7 @@ public class TextureUtils
 		}
 		catch (Exception e)
 		{
-			Log.d(the_path + "  "+e.Message + "\n" + e.StackTrace + string.Empty);
+			Log.d(the_path + "  "+e.Message + "\n" + e.StackTrace);
 		}
 		return null;
 	}

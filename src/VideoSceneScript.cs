@@ -144,11 +144,9 @@ public class VideoSceneScript : FilterCameraSceneScript {
         RecordProgress.gameObject.SetActive(false);
         TakePhotoBtn.sprite = SpriteManager.GetSprite("ShotBtn_record");
 
-        string path = string.Empty;
-            path = video_full_path;
         capture.StopCapturing();
         m_IsSaveVideo = isSave;
-        m_VideoPath = path;
+        m_VideoPath = video_full_path;
         // The save-and-share screen opens 2 seconds after StopCapturing, on a timer rather than a
         // capture callback.
         CoroutineManager.Instance.DoActionWithDelay(OnVideoSaveFinished,delay:2);
