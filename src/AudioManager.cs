@@ -303,11 +303,11 @@ public class AudioManager:Singleton<AudioManager>
         /* wav格式的文件的前44个字节包含了要的信息，第44个字节是音频数据的第一个字节，
          * 因为音频数据都是以小端格式编码的，所以Unity引擎也是这种格式
          * nexa格式的文件就直接是音频数据*/
-        float[] tmp = ConvertByteToFloat(bytes);
+        float[] samples = ConvertByteToFloat(bytes);
         // Each 4 bytes make one mono sample at 44100 Hz, so 176400 bytes give 44100 samples, which
         // is one second.
-        AudioClip clip = AudioClip.Create(name, tmp.Length, 1, 44100, false,false);
-        clip.SetData(tmp, 0);
+        AudioClip clip = AudioClip.Create(name, samples.Length, 1, 44100, false,false);
+        clip.SetData(samples, 0);
         return clip;
     }
   

@@ -44,9 +44,9 @@ public class ComicSceneScript : SceneBaseScript
         // Handlers are assigned before CurrentMode is set below, so the first mode change already
         // runs this switch. Only List and EditStory change the UI; other target modes leave it as
         // it is.
-        StoryManager.Instance.OnModeChanged = (t1, t2) =>
+        StoryManager.Instance.OnModeChanged = (oldMode, newMode) =>
         {
-            switch (t2)
+            switch (newMode)
             {
                 case ViewMode.List:
                     StoryContentPanel.gameObject.SetActive(false);

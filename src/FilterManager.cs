@@ -94,8 +94,8 @@ public class FilterManager : Singleton<FilterManager>
         
         actions.Add(() =>
         {
-            var blendName = C.GetParticleName(filterInfo.ParticleName);
-            var particlePrefab = Resources.Load<GameObject>(blendName);
+            var particleName = C.GetParticleName(filterInfo.ParticleName);
+            var particlePrefab = Resources.Load<GameObject>(particleName);
             
             OnChangeParticle(particlePrefab);
         });

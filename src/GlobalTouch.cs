@@ -168,10 +168,10 @@ public class GlobalTouch : Image, IPointerClickHandler, IPointerDownHandler, IDr
 	/// x axis.
 	/// </summary>
 	private static float Angle(Vector2 pos1, Vector2 pos2) {
-		var v3 = pos2 - pos1;
+		var dir = pos2 - pos1;
 		var right = new Vector2 (1, 0);
-		var angle = Vector2.Angle (v3, right);
-		if (Vector3.Cross (v3, right).z > 0) {
+		var angle = Vector2.Angle (dir, right);
+		if (Vector3.Cross (dir, right).z > 0) {
 			angle = 360 - angle;
 		}
 		return angle;

@@ -263,8 +263,8 @@ public class HomeSceneScript : SceneBaseScript
         
         // Negating the top edge's world Y gives the bottom edge when the view is centred on y=0.
         // The icon sits 1.54 units above that.
-        float _cameraBottomHeight = camera.ScreenToWorldPoint(new Vector3(0, Screen.height)).y;
-        storeIconHeight = -_cameraBottomHeight + 1.54f;
+        float cameraTopY = camera.ScreenToWorldPoint(new Vector3(0, Screen.height)).y;
+        storeIconHeight = -cameraTopY + 1.54f;
         StoreBtn.transform.SetPosY(storeIconHeight);
 
         AudioManager.Instance.PlaySound(C.HOME_BGM,AudioManager.SoundType.BackgroundMusic,true);

@@ -100,15 +100,15 @@ public class PhotoEditSceneScript : SceneBaseScript
         // Panel shows 2.8 cell rows and sits above the ad area. Example: cell 200, ad area 100
         // gives height 560 at y 660.
         var pageHeight = 2.8f * this.m_CellSize.y;
-        var height2 = pageHeight + C.AdAreaHeight;
+        var panelTop = pageHeight + C.AdAreaHeight;
         BottomStickerPart.sizeDelta = new Vector2(BottomStickerPart.sizeDelta.x, pageHeight);
-        BottomStickerPart.anchoredPosition = new Vector2(0, height2);
-        posy = height2;
+        BottomStickerPart.anchoredPosition = new Vector2(0, panelTop);
+        posy = panelTop;
 
         LabelScript.SetOnClick(MoveBottomPanel);
 
         // Touch area is passed as a fraction of screen height, covering the raised sticker panel.
-        GlobalTouch.SetArea(height2 / PanelScalar.ScreenSize.y);
+        GlobalTouch.SetArea(panelTop / PanelScalar.ScreenSize.y);
         this.ScrollSnapRect.Init();
         // These handlers are removed in OnDestroy; both must stay paired or the singleton keeps
         // calling a destroyed scene.

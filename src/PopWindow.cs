@@ -12,8 +12,8 @@ public class PopWindow : PopupBaseScript
     public Image m_FullScreenBg;
     public RectTransform m_WindowContent;
 
-    WindowAnimationType m_HowYouCome;
-    Action m_WhatDoenBeforeClose;
+    WindowAnimationType m_OpenAnimType;
+    Action m_OnPostClose;
     bool m_IsClosing;
 
     public virtual void Start()
@@ -37,7 +37,7 @@ public class PopWindow : PopupBaseScript
                 onPreClose?.Invoke();
                 GameObject.Destroy(this.gameObject);
                 onPostClose?.Invoke();
-                m_WhatDoenBeforeClose?.Invoke();
+                m_OnPostClose?.Invoke();
                 break;
             case WindowAnimationType.ScaleFromCenter:
                 m_FullScreenBg.DOFade(0, 0.5f); 
@@ -59,9 +59,9 @@ public class PopWindow : PopupBaseScript
                         onPostClose();
                     }
 
-                    if (m_WhatDoenBeforeClose != null)
+                    if (m_OnPostClose != null)
                     {
-                        m_WhatDoenBeforeClose();
+                        m_OnPostClose();
                     }
                 });
                 break;
@@ -71,13 +71,13 @@ public class PopWindow : PopupBaseScript
 
     public void Close()
     {
-        this.Close(m_HowYouCome, null, null);
+        this.Close(m_OpenAnimType, null, null);
     }
 
     public void Open(WindowAnimationType animType, Action onPreOpen = null, Action onPostOpen = null, Action onPostClose = null)
     {
-        m_HowYouCome = animType;
-        m_WhatDoenBeforeClose = onPostClose;
+        m_OpenAnimType = animType;
+        m_OnPostClose = onPostClose;
 
         if (onPreOpen != null)
         {

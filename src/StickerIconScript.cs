@@ -80,8 +80,8 @@ public class StickerIconScript : LockItemScript
 						m_CurrentFrame.SelectedIcon.gameObject.SetActive(false);
 					}
 
-					Texture2D tmpTex = TextureUtils.LoadFromStreamingPath(C.GetStickerPath(decalInfo.name));
-					m_OwnerSceneScript.SetFrame(tmpTex);
+					Texture2D frameTex = TextureUtils.LoadFromStreamingPath(C.GetStickerPath(decalInfo.name));
+					m_OwnerSceneScript.SetFrame(frameTex);
 					m_CurrentFrame = this;
 					SelectedIcon.gameObject.SetActive(true);
 

@@ -109,8 +109,8 @@ public class StoryCoverScript : LockItemScript
             Cover.texture = cover;
         }
     }
-    private void SetTitle(string imgName)
+    private void SetTitle(string title)
     {
-        Title.text = imgName;
+        Title.text = title;
     }
 }

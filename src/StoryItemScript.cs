@@ -219,19 +219,19 @@ public class StoryItemScript : UGUIBehaviour
         float wr = width / ContentImage.texture.width;
         float hr = height / ContentImage.texture.height;
 
-        float x = (storyPage.FaceRect.width * wr);
-        float y = (storyPage.FaceRect.height * hr);
+        float faceWidth = (storyPage.FaceRect.width * wr);
+        float faceHeight = (storyPage.FaceRect.height * hr);
 
         float posX = -width / 2 + (storyPage.FaceRect.x + storyPage.FaceRect.width / 2f) * wr;
         float posY = height / 2 - (storyPage.FaceRect.y + storyPage.FaceRect.height / 2f) * hr;
 
 
-        float valueW = x;
+        float valueW = faceWidth;
         // The button is square, using the face width for both sides.
-        float valueH = x;
+        float valueH = faceWidth;
 
-        float rightPadding = (storyPage.FaceRect.x) * wr + x / 2;
-        float topPadding = -storyPage.FaceRect.y * hr - Mathf.Abs(y - x) / 2 - x / 2;
+        float rightPadding = (storyPage.FaceRect.x) * wr + faceWidth / 2;
+        float topPadding = -storyPage.FaceRect.y * hr - Mathf.Abs(faceHeight - faceWidth) / 2 - faceWidth / 2;
         EditButtonRectTransform.sizeDelta = new Vector2(valueW / 2, valueH / 2);
         EditButtonRectTransform.anchoredPosition = new Vector2(rightPadding, topPadding);
 
@@ -262,7 +262,7 @@ public class StoryItemScript : UGUIBehaviour
             }
             else
             {
-                FaceRectTransform.sizeDelta = new Vector2(x, y) * 1.15f;
+                FaceRectTransform.sizeDelta = new Vector2(faceWidth, faceHeight) * 1.15f;
                 FaceRectTransform.anchoredPosition = new Vector2(posX, posY);
                 FaceRectTransform.localRotation = Quaternion.Euler(new Vector3(0, 0, storyPage.FaceRect.angle));
             }

@@ -341,22 +341,22 @@ public class TextureMappingHelper : MonoBehaviour
     IEnumerator RunSequence(Material mat,SequenceFrameInfo si) { 
         while (RenderType == RenderType.SEQUENCE)
         {
-            int m_X = 0;
-            int m_Y = 0;
+            int x = 0;
+            int y = 0;
             if (si.isvertical != 1)
             {
-                m_X = Time.frameCount % si.numX;
-                m_Y = (Time.frameCount % (si.numX * si.numY)) / si.numX;
+                x = Time.frameCount % si.numX;
+                y = (Time.frameCount % (si.numX * si.numY)) / si.numX;
             }
             else
             {
-                m_Y = Time.frameCount % si.numY;
-                m_X = (Time.frameCount % (si.numX * si.numY)) / si.numY;
+                y = Time.frameCount % si.numY;
+                x = (Time.frameCount % (si.numX * si.numY)) / si.numY;
             }
-            float m_OffsetX = 1f / si.numX;
-            float m_OffsetY = 1f / si.numY;
-            mat.SetTextureOffset(PROPERTY_KEY, new Vector2(m_X * m_OffsetX, m_Y * m_OffsetY));
-            mat.SetTextureScale(PROPERTY_KEY, new Vector2(m_OffsetX, m_OffsetY));//careful here, 　the above 2 statements' opera sequence
+            float offsetX = 1f / si.numX;
+            float offsetY = 1f / si.numY;
+            mat.SetTextureOffset(PROPERTY_KEY, new Vector2(x * offsetX, y * offsetY));
+            mat.SetTextureScale(PROPERTY_KEY, new Vector2(offsetX, offsetY));//careful here, 　the above 2 statements' opera sequence
 
             if (si.duration != 0d)
             {
